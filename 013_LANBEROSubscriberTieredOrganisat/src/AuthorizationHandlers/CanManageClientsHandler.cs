@@ -1,0 +1,26 @@
+using System.Threading.Tasks;
+using Microsoft.AspNetCore.Authorization;
+using LANBERO.Subscriber.TieredOrganisations.AuthorizationHandlers.AuthorizationRequirement;
+using Microsoft.AspNetCore.Http;
+
+
+namespace LANBERO.Subscriber.TieredOrganisations.AuthorizationHandlers
+{
+    public class CanManageClientsHandler : AuthorizationHandler<CanManageClientsRequirement>
+    {
+        protected override Task HandleRequirementAsync(AuthorizationHandlerContext context,
+                                                       CanManageClientsRequirement requirement)
+        {
+            if (requirement.CanMangeClient)
+            {
+                context.Succeed(requirement);
+            }else if(context.Resource is HttpContext httpContext)
+            {
+                httpContext.Response.Redirect("/dashboard");
+                context.Succeed(requirement);
+            }
+           
+            return Task.CompletedTask;
+        }
+    }
+}
