@@ -200,7 +200,7 @@ namespace LANBERO.Subscriber.Individual.Services
             }
             ServiceResult<T> user = await GetAsync(x => x.UserAccount.ActivationCode == authCode, x => x.Include(x => x.UserPassword).Include(y => y.UserAccount));
 
-            if (user.Data.UserAccount == null)
+            if (user.Data?.UserAccount == null)
             {
                 resultData.Result = false;
                 return user.CloneTo<AccountUpdateResult<bool>>(resultData);
@@ -249,12 +249,13 @@ namespace LANBERO.Subscriber.Individual.Services
             }
             
 
-            //update AccountActivate flag and opt flag
+            //update AccountActivate flag, clear the account lock and opt flag
             if (!user.Data.UserAccount.AccountActivated)
             {
                 var updateAccountActivationFlag = await accountComponent.PatchAsync(user.Data.UserAccount, new
                 {
                     AccountActivated = true,
+                    AccountLocked = false,
                     OTPVerifiedAt = DateTimeOffset.UtcNow,
                     OTPUsed = false
                 });
@@ -270,7 +271,7 @@ namespace LANBERO.Subscriber.Individual.Services
             //check if password has been locked
             if (user.Data.UserPassword.PasswordLocked)
             {
-                resultData.Result |= AccoutActivationStatus.PasswordLocked;
+                resultData.Result |= AccoutActivationStatus.RequirePassword;
                 result.Data = resultData;
             }
             //fill data if result has activated

@@ -1,5 +1,4 @@
 using DataContext.EF.Library.Interfaces;
-using Data.SQL.Service.Interfaces;
 
 using Data.SQL.Service;
 using LANBERO.Subscriber.Individual.Services;

@@ -2,12 +2,9 @@ using DataContext.EF.Library;
 using DataContext.EF.Library.Interfaces;
 using Data.SQL.Service;
 using Microsoft.EntityFrameworkCore;
-using ServiceUtility.Contexts;
 using ServiceUtility.Models;
-using ServiceUtility.Services;
 using LANBERO.Subscriber.Individual.API.Contexts;
 using LANBERO.Subscriber.Individual.SQL.Entities;
-using LANBERO.Subscriber.Organisations.SQL.Entities.Enums;
 using LANBERO.Subscriber.TieredOrganisations.Contexts;
 using LANBERO.Subscriber.TieredOrganisations.SQL.Entities;
 

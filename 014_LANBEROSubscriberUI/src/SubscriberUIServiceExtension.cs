@@ -9,7 +9,6 @@ using Microsoft.AspNetCore.Mvc.Razor;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Options;
-using LANBERO.Subscriber.Individual.Models;
 using LANBERO.Subscriber.Individual.Providers.Converters;
 using LANBERO.Subscriber.Individual.Providers.Converters.Interfaces;
 using LANBERO.Subscriber.TieredOrganisations.Providers.Converters;
@@ -273,7 +272,7 @@ namespace LANBERO.Subscriber.UI
         /// </summary>
         /// <param name="viewLocations"></param>
         /// <param name="newLocations"></param>
-        private static void SetPageViewsLocation(IList<string> viewLocations, params string[] newLocations)
+        internal static void SetPageViewsLocation(IList<string> viewLocations, params string[] newLocations)
         {
             // Each item goes to index 0, so the last location given ends up first. For ("A", "B")
             // the list begins "B.cshtml", "A.cshtml".

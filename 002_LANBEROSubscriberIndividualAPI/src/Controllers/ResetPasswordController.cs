@@ -1,7 +1,6 @@
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 using ServiceUtility.Models;
-using ServiceUtilityModels;
 using LANBERO.Subscriber.Individual.API.Contexts;
 using LANBERO.Subscriber.Individual.API.Extensions;
 using LANBERO.Subscriber.Individual.API.Handlers.EmailContentHandlers;

@@ -1,7 +1,6 @@
 using System;
 using System.Data.Common;
 using System.Threading.Tasks;
-using LANBERO.Subscriber.Individual.API.Constants;
 using LANBERO.Subscriber.Individual.API.Contexts;
 using LANBERO.Subscriber.Individual.API.Extensions;
 using LANBERO.Subscriber.Individual.API.Providers.Converters.Interfaces;
@@ -11,13 +10,9 @@ using LANBERO.Subscriber.Individual.API.Providers.Services.Interfaces;
 using LANBERO.Subscriber.Individual.Models;
 using LANBERO.Subscriber.Individual.Models.DTO;
 using LANBERO.Subscriber.Individual.Models.Enums;
-using LANBERO.Subscriber.Individual.Service.Constants;
-using LANBERO.Subscriber.Individual.Service.Models;
-using LANBERO.Subscriber.Individual.Service.Models.Requests;
 using LANBERO.Subscriber.Individual.Services;
 using LANBERO.Subscriber.Individual.SQL.Entities;
 using ServiceUtility.Models;
-using ServiceUtilityModels;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 
@@ -70,7 +65,7 @@ namespace LANBERO.Subscriber.Individual.API.Controllers
 
         /// <summary>
         /// Activates an account and sends a confirmation email only when the activation result
-        /// carries the Success flag.
+        /// carries the Activated flag.
         /// </summary>
         [HttpPost("activate-account")]
         public async Task<IActionResult> ActivateAccount([FromBody] System.Object requestBody)
@@ -99,14 +94,14 @@ namespace LANBERO.Subscriber.Individual.API.Controllers
         }
 
         /// <summary>
-        /// Sends nothing when the result or its data is null or when Success is not among the
+        /// Sends nothing when the result or its data is null or when Activated is not among the
         /// status flags.
         /// </summary>
         private async Task SendEmail(ServiceResult<AccountUpdateResult<AccoutActivationStatus>> result)
         {
             // HasFlag is used because the activation status may hold several flags together.
             if (result?.Data == null ||
-                !result.Data.Result.HasFlag(AccoutActivationStatus.Success))
+                !result.Data.Result.HasFlag(AccoutActivationStatus.Activated))
             {
                 return;
             }

@@ -7,9 +7,7 @@ using LANBERO.Subscriber.Individual.API.Providers.Converters.Interfaces;
 using LANBERO.Subscriber.Individual.API.Providers.Services.Interfaces;
 using LANBERO.Subscriber.Individual.Models;
 using LANBERO.Subscriber.Individual.Models.ViewModels;
-using LANBERO.Subscriber.Individual.Service.Constants;
 using ServiceUtility.Models;
-using ServiceUtilityModels;
 using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 

@@ -1,4 +1,5 @@
 using Data.SQL.Entity;
+using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Metadata.Builders;
 using LANBERO.Subscriber.Individual.SQL.Entities;
 

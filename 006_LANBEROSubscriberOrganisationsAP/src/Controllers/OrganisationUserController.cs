@@ -7,7 +7,6 @@ using Microsoft.AspNetCore.JsonPatch;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.EntityFrameworkCore;
 using ServiceUtility.Models;
-using ServiceUtilityModels;
 using LANBERO.Subscriber.Individual.API.Extensions;
 using LANBERO.Subscriber.Individual.API.Providers.Converters.Interfaces;
 using LANBERO.Subscriber.Individual.API.Providers.Mappers.Interfaces;
@@ -211,7 +210,7 @@ public class OrganisationUserController : ControllerBase
                 EmailContentContext = new AccountCreatedContext {
                     AuthCode = result.Data.AuthenticationCode
                 },
-                EmailContentType = EmailContentType.AccountCreated
+                EmailContentType = EmailContentType.NewUserAccount
             });
         }
     }

@@ -9,7 +9,6 @@ using Microsoft.EntityFrameworkCore;
 using Data.SQL.Client.Operations;
 using DataContext.Shared.Library.CRUD;
 using DataContext.Shared.Library.Extensions;
-using ServiceUtilityModels;
 using LANBERO.Subscriber.Individual.API;
 using LANBERO.Subscriber.Individual.API.Extensions;
 using LANBERO.Subscriber.Individual.API.Providers.Converters.Interfaces;
@@ -265,14 +264,14 @@ namespace LANBERO.Subscriber.TieredOrganisations.Controllers
 
                     if (currentOrg.Data is NTierOrganisation organisation)
                     {
-                        if (organisation.SubscriberTypeId.HasFlag(OrganisationTypeId.Business))
+                        if (organisation.SubscriberTypeId.HasFlag(OrganisationTypeId.AssetManager))
                         {
                             clientOrganisation.AssetControllerId = organisation.AssetControllerId;
                             clientOrganisation.AssetManagerId = organisation.Id;
                         }
 
                         if (!clientOrganisation.AssetControllerId.HasValue
-                            && organisation.SubscriberTypeId.HasFlag(OrganisationTypeId.Personal))
+                            && organisation.SubscriberTypeId.HasFlag(OrganisationTypeId.AssetController))
                         {
                             clientOrganisation.AssetControllerId = organisation.Id;
                         }
@@ -410,15 +409,15 @@ namespace LANBERO.Subscriber.TieredOrganisations.Controllers
                 {
                     switch (nTierOrganisation.SubscriberTypeId)
                     {
-                        case OrganisationTypeId.Business:
-                        case OrganisationTypeId.Business | OrganisationTypeId.Subscriber:
+                        case OrganisationTypeId.AssetManager:
+                        case OrganisationTypeId.ManagerOwner:
                             organisationFilter = organisationFilter
                                 .Merge(x =>
                             x.AssetManagerId == currentOrganisation.Data.Id);
                             break;
-                        case OrganisationTypeId.Personal:
-                        case OrganisationTypeId.Personal | OrganisationTypeId.Subscriber:
-                        case OrganisationTypeId.Personal | OrganisationTypeId.Business:
+                        case OrganisationTypeId.AssetController:
+                        case OrganisationTypeId.ControllerOwner:
+                        case OrganisationTypeId.ControllerManager:
                             organisationFilter = organisationFilter.Merge(x =>
                                 x.AssetControllerId == currentOrganisation.Data.Id);
                             break;
@@ -463,8 +462,8 @@ namespace LANBERO.Subscriber.TieredOrganisations.Controllers
 
                     switch (userOrganisation.SubscriberTypeId)
                     {
-                        case OrganisationTypeId.Business:
-                        case OrganisationTypeId.Business | OrganisationTypeId.Subscriber:
+                        case OrganisationTypeId.AssetManager:
+                        case OrganisationTypeId.ManagerOwner:
                             if (IdentityUserSession.Context.IsDataController())
                             {
                                 break;
@@ -479,9 +478,9 @@ namespace LANBERO.Subscriber.TieredOrganisations.Controllers
                             result.Succeeded = false;
 
                             break;
-                        case OrganisationTypeId.Personal:
-                        case OrganisationTypeId.Personal | OrganisationTypeId.Subscriber:
-                        case OrganisationTypeId.Personal | OrganisationTypeId.Business:
+                        case OrganisationTypeId.AssetController:
+                        case OrganisationTypeId.ControllerOwner:
+                        case OrganisationTypeId.ControllerManager:
                             result.Errors.Add(new ServiceUtility.Models.ServiceResultError()
                             {
                                 Code = "UI-Error",
@@ -513,7 +512,7 @@ namespace LANBERO.Subscriber.TieredOrganisations.Controllers
                 {
                     AuthCode = result.Data.AuthenticationCode
                 },
-                EmailContentType = Individual.API.Contexts.EmailContentType.AccountCreated
+                EmailContentType = Individual.API.Contexts.EmailContentType.NewUserAccount
             });
         }
 

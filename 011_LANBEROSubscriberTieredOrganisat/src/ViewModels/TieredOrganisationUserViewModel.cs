@@ -12,5 +12,7 @@ namespace LANBERO.Subscriber.TieredOrganisations.ViewModels
         public OrganisationTypeId OrganisationTypeId { get; set; }
 
         public Guid OrganisationId { get; set; }
+
+        public Guid? ParentCompanyId { get; set; }
     }
 }

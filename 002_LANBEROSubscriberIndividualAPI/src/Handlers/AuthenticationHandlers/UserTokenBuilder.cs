@@ -1,6 +1,5 @@
 using System.Security.Claims;
 using Data.SQL.Entity;
-using DataContext.Shared.Library.Context;
 using JWTTokenHelper;
 using LANBERO.Subscriber.Individual.API.Contexts;
 using LANBERO.Subscriber.Individual.API.Providers.Services;

@@ -3,7 +3,6 @@ using LANBERO.Subscriptions.Plans.Providers.Services;
 using LANBERO.Subscriptions.Plans.Providers.Services.Interfaces;
 using LANBERO.Subscriptions.Plans.Services;
 using LANBERO.Subscriptions.Plans.SQL.Entities;
-using LANBERO.Subscriber.Individual.Models.PaymentManagement;
 using LANBERO.Subscriber.UserSession;
 using LANBERO.Subscriber.Extensions;
 

@@ -1,6 +1,6 @@
 using Microsoft.AspNetCore.Builder;
-using LANBERO.Subscriber.Individual.Middlewares;
-using LANBERO.Subscriber.Organisations.Middlewares;
+using LANBERO.Subscriber.Individual.API.Middlewares;
+using LANBERO.Subscriber.Organisations.API.Middlewares;
 using LANBERO.Subscriber.TieredOrganisations.Middlewares;
 namespace LANBERO.Subscriber.UI.Middlewares.Extensions
 {

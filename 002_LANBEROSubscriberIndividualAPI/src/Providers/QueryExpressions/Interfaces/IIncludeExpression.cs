@@ -3,7 +3,6 @@ using System.Linq;
 using System.Linq.Expressions;
 using Microsoft.EntityFrameworkCore.Query;
 using LANBERO.Subscriber.Individual.SQL.Entities;
-using LANBERO.Subscriber.Individual.API.Providers.Extensions;
 
 namespace LANBERO.Subscriber.Individual.API.Providers.QueryExpressions.Interfaces
 {

@@ -4,7 +4,6 @@ using ServiceUtility.Models;
 using LANBERO.Subscriber.Individual.API.Contexts;
 using LANBERO.Subscriber.Individual.Models.DTO;
 using LANBERO.Subscriber.Individual.Models.ViewModels;
-using LANBERO.Subscriber.Individual.Service;
 using LANBERO.Subscriber.Individual.SQL.Entities;
 
 namespace LANBERO.Subscriber.Individual.API.Providers.Services.Interfaces

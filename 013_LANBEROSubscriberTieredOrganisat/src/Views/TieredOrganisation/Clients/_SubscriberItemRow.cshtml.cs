@@ -9,7 +9,6 @@ namespace LANBERO.Subscriber.TieredOrganisations.Views.TieredOrganisation.Client
     using Microsoft.AspNetCore.Mvc;
     using Microsoft.AspNetCore.Mvc.Rendering;
     using Microsoft.AspNetCore.Mvc.ViewFeatures;
-    using LANBERO.Subscriber.Individual.Extensions;
     using LANBERO.Subscriber.Individual.Models.ViewModels;
     using LANBERO.Subscriber.Organisations.Models.ViewModels;
 #nullable restore
