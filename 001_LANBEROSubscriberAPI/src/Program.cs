@@ -16,7 +16,6 @@ using LANBERO.Subscriber.Individual.API.Providers.QueryExpressions.Interfaces;
 using LANBERO.Subscriber.Individual.API.Providers.Services;
 using LANBERO.Subscriber.Individual.API.Providers.Services.Interfaces;
 using LANBERO.Subscriber.Individual.Services;
-using LANBERO.Subscriber.Individual.SQL.Configurations;
 using LANBERO.Subscriber.Individual.SQL.Entities;
 using LANBERO.Subscriber.Organisations.API;
 using LANBERO.Subscriber.Organisations.API.Providers.Converters;
@@ -24,7 +23,6 @@ using LANBERO.Subscriber.Organisations.API.Providers.Mappers;
 using LANBERO.Subscriber.Organisations.API.Providers.QueryExpressions;
 using LANBERO.Subscriber.Organisations.API.Providers.Services;
 using LANBERO.Subscriber.Organisations.Services;
-using LANBERO.Subscriber.Organisations.SQL.Configurations;
 using LANBERO.Subscriber.Organisations.SQL.Entities;
 using LANBERO.Subscriber.TieredOrganisations;
 using LANBERO.Subscriber.TieredOrganisations.Providers;
@@ -35,7 +33,6 @@ using LANBERO.Subscriber.TieredOrganisations.Providers.QueryExpressions;
 using LANBERO.Subscriber.TieredOrganisations.Providers.Services;
 using LANBERO.Subscriber.TieredOrganisations.Providers.Services.Interfaces;
 using LANBERO.Subscriber.TieredOrganisations.Services;
-using LANBERO.Subscriber.TieredOrganisations.SQL.Configurations;
 using LANBERO.Subscriber.TieredOrganisations.SQL.Entities;
 using LANBERO.Subscriber.UserSession;
 using LANBERO.Subscriptions.Plans.Providers.Services.Interfaces;
@@ -56,7 +53,7 @@ var jwtConfig = configuration.GetSection(nameof(JwtConfig)).Get<JwtConfig>();
 services.AddSingleton(jwtConfig)
     .AddSingleton(configuration.GetSection(nameof(SendGridConfig)).Get<SendGridConfig>())
     .AddSingleton<MessageService>()
-    .AddSingleton(new EntityModelConfiguration { Key = $"{apiType}", Configure = model => ConfigureModel(model, apiType) })
+    .AddSingleton(new EntityModelConfiguration { Key = $"{apiType}", Configure = model => SubscriberModel.Configure(model, apiType != SubscriberAPIType.Basic, apiType == SubscriberAPIType.TieredOrganisation) })
     .AddDbContext<EntityDatabaseContext>(options => options.UseSqlite(configuration.GetConnectionString("Subscriber")))
     .AddScoped<IUnitOfWork<EntityDatabaseContext>, UnitOfWork<EntityDatabaseContext>>()
     .AddScoped<UserService>()
@@ -115,7 +112,11 @@ switch (apiType)
 }
 
 var policy = new AuthorizationPolicyBuilder().RequireAuthenticatedUser().Build();
-services.AddControllers(options => options.Conventions.Add(new AddAuthorizeFilterApiConvention(policy)))
+services.AddControllers(options =>
+    {
+        options.Conventions.Add(new AddAuthorizeFilterApiConvention(policy));
+        options.AllowEmptyInputInBodyModelBinding = true;
+    })
     .AddNewtonsoftJson()
     .ConfigureApplicationPartManager(manager =>
     {
@@ -159,30 +160,4 @@ static void AddOrganisationServices(IServiceCollection services)
         .AddScoped<ISubscriberExpression<OrganisationUser>, OrganisationSubscriberExpression>()
         .AddScoped<IBillingServiceProvider, OrganisationBillingServiceProvider>()
         .AddOrganisationUserLimits();
-}
-
-// Each mode stores the entities of the modes below it; the users and organisations of all modes
-// share one table each.
-static void ConfigureModel(ModelBuilder model, SubscriberAPIType apiType)
-{
-    model.ApplyConfiguration(new UserConfiguration())
-        .ApplyConfiguration(new UserAccountConfiguration())
-        .ApplyConfiguration(new UserPasswordConfiguration())
-        .ApplyConfiguration(new UserResetTokenConfiguration())
-        .ApplyConfiguration(new SubscriberContractConfiguration());
-    if (apiType == SubscriberAPIType.Basic)
-    {
-        return;
-    }
-
-    model.ApplyConfiguration(new OrganisationUserConfiguration())
-        .ApplyConfiguration(new OrganisationConfiguration())
-        .ApplyConfiguration(new OrganisationManagementConfiguration())
-        .ApplyConfiguration(new OrganisationContractConfiguration());
-    if (apiType == SubscriberAPIType.TieredOrganisation)
-    {
-        model.ApplyConfiguration(new NTierOrganisationConfig())
-            .ApplyConfiguration(new NTierOrganisationUserConfiguration())
-            .ApplyConfiguration(new OrganisationTypeConfiguration());
-    }
 }
