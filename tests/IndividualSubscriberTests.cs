@@ -136,12 +136,14 @@ public class IndividualSubscriberTests
         var unknownCode = await api.Post("api/changepassword", new { ResetCode = "REG-unknown", Password = "ByCode1!" });
         var wrongOld = await api.Post("api/changepassword/request", new { OldPassword = "Secret123!", NewPassword = "Mine1!" }, token);
         var byOld = await api.Post("api/changepassword/request", new { OldPassword = "ByCode1!", NewPassword = "Mine1!" }, token);
+        var anonymous = await api.Post("api/changepassword/request", new { OldPassword = "Mine1!", NewPassword = "Other1!" });
 
         Assert.True((bool)byCode.Body.SelectToken("data.result"));
         Assert.Equal(200, unknownCode.Status);
         Assert.False((bool)unknownCode.Body["succeeded"]);
         Assert.False((bool)wrongOld.Body.SelectToken("data.result"));
         Assert.True((bool)byOld.Body.SelectToken("data.result"));
+        Assert.Equal(401, anonymous.Status);
         Assert.Contains("Subject: Account password successfully changed.", api.Mails("ann@example.com").Last());
         Assert.NotNull(await api.SignIn("ann@example.com", "Mine1!"));
     }

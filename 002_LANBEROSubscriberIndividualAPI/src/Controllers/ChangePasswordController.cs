@@ -14,11 +14,10 @@ using LANBERO.Subscriber.UserSession;
 namespace LANBERO.Subscriber.Individual.API.Controllers;
 
 /// <summary>
-/// Anonymous by default; the signed-in change below opts back into authorization.
+/// The change by code is anonymous; the signed-in change below needs an authorized caller.
 /// </summary>
 [ApiController]
 [Route("api/[controller]")]
-[AllowAnonymous]
 public class ChangePasswordController : ControllerBase
 {
     private readonly UserService userService;
@@ -31,6 +30,7 @@ public class ChangePasswordController : ControllerBase
     }
     
     [HttpPost]
+    [AllowAnonymous]
     [Produces("application/json")]
     [Consumes("application/json")]
     [ProducesResponseType(200)]
