@@ -1,4 +1,4 @@
-using ServiceUtility.Models;
+using LANBERO.Subscriber.Individual.API.Validators;
 using LANBERO.Subscriber.Organisations.API.Validators;
 
 namespace LANBERO.Subscriber.Organisations.API.Middlewares
@@ -7,29 +7,8 @@ namespace LANBERO.Subscriber.Organisations.API.Middlewares
     /// Refuses a request marked with UserLimitRequests when the organisation's plan gives no lease
     /// for one more user.
     /// </summary>
-    public class UserLimitMiddleware
+    public class UserLimitMiddleware : LimitMiddleware<UserLimitValidationService>
     {
-        private readonly RequestDelegate next;
-
-        public UserLimitMiddleware(RequestDelegate next)
-        {
-            this.next = next;
-        }
-
-        public async Task InvokeAsync(HttpContext context, UserLimitValidationService userLimitValidationService)
-        {
-            if (userLimitValidationService.HasAttribute(context) && !await userLimitValidationService.AcquireLease(context))
-            {
-                context.Response.StatusCode = StatusCodes.Status403Forbidden;
-                await context.Response.WriteAsJsonAsync(new ServiceResult<bool>().AddError(new ServiceResultError
-                {
-                    Code = "UI-Error",
-                    Description = "The subscription plan does not allow more users."
-                }));
-                return;
-            }
-
-            await next(context);
-        }
+        public UserLimitMiddleware(RequestDelegate next) : base(next, "The subscription plan does not allow more users.") { }
     }
 }

@@ -1,5 +1,5 @@
 using Microsoft.AspNetCore.Http;
-using ServiceUtility.Models;
+using LANBERO.Subscriber.Individual.API.Validators;
 using LANBERO.Subscriber.TieredOrganisations.Validators;
 
 namespace LANBERO.Subscriber.TieredOrganisations.Middlewares
@@ -8,29 +8,8 @@ namespace LANBERO.Subscriber.TieredOrganisations.Middlewares
     /// Refuses a request marked with ClientLimitRequests when the organisation's plan gives no lease
     /// for one more client.
     /// </summary>
-    public class ClientLimitMiddleware
+    public class ClientLimitMiddleware : LimitMiddleware<ClientLimitValidatorService>
     {
-        private readonly RequestDelegate next;
-
-        public ClientLimitMiddleware(RequestDelegate next)
-        {
-            this.next = next;
-        }
-
-        public async Task InvokeAsync(HttpContext context, ClientLimitValidatorService clientLimitValidatorService)
-        {
-            if (clientLimitValidatorService.HasAttribute(context) && !await clientLimitValidatorService.AcquireLease(context))
-            {
-                context.Response.StatusCode = StatusCodes.Status403Forbidden;
-                await context.Response.WriteAsJsonAsync(new ServiceResult<bool>().AddError(new ServiceResultError
-                {
-                    Code = "UI-Error",
-                    Description = "The subscription plan does not allow more clients."
-                }));
-                return;
-            }
-
-            await next(context);
-        }
+        public ClientLimitMiddleware(RequestDelegate next) : base(next, "The subscription plan does not allow more clients.") { }
     }
 }
