@@ -22,10 +22,10 @@ namespace LANBERO.Subscriber.TieredOrganisations.SQL.Configurations
         {
             OrganisationUserConfiguration.ConfigureEntity(builder);
 
-            // WithMany has no navigation, so the organisation exposes no collection of its users.
+            // The same relation as the organisation's Users collection, so that collection counts them.
             builder
                 .HasOne(p => p.Organisation)
-                .WithMany()
+                .WithMany(nameof(Organisation.Users))
                 .HasForeignKey(f => f.OrganisationId);
         }
     }
