@@ -69,21 +69,31 @@ public class IndividualSubscriberTests
         Assert.Equal(401, anonymous.Status);
     }
 
-    [Fact]
-    public async Task SignInRefusesUnknownUsersUnactivatedAccountsAndWrongPasswords()
+    [Theory]
+    [InlineData("eve@example.com", "Secret123!", "Unable to login to account please check your account exists or is valid.")]
+    [InlineData("bob@example.com", "Secret123!", "Please check your email and follow the activation process.")]
+    [InlineData("ann@example.com", "wrong", "Unable to login to account please check your account exists or is valid.")]
+    [InlineData("cy@example.com", "Secret123!", "Please contact support, your account has been locked.")]
+    [InlineData("di@example.com", "Secret123!", "Please reset your password.")]
+    public async Task SignInRefusesWhatTheHandlerChainFindsWrong(string email, string password, string error)
     {
         using var api = new ApiHost();
         await api.Member("ann@example.com");
         await api.SignUp("bob@example.com");
+        await api.Member("cy@example.com");
+        await api.Member("di@example.com");
+        api.Query(db =>
+        {
+            db.Set<UserAccount>().Single(x => x.User.Email == "cy@example.com").AccountLocked = true;
+            db.Set<UserPassword>().Single(x => x.User.Email == "di@example.com").PasswordLocked = true;
+            return db.SaveChanges();
+        });
 
-        var unknown = await api.Post("api/authenticate", new { UserName = "eve@example.com", Password = "Secret123!" });
-        var unactivated = await api.Post("api/authenticate", new { UserName = "bob@example.com", Password = "Secret123!" });
-        var wrong = await api.Post("api/authenticate", new { UserName = "ann@example.com", Password = "wrong" });
+        var refused = await api.Post("api/authenticate", new { UserName = email, Password = password });
 
-        Assert.Equal("Unable to login to account please check your account exists or is valid.", (string)unknown.Body.SelectToken("errors[0].description"));
-        Assert.Equal("Please check your email and follow the activation process.", (string)unactivated.Body.SelectToken("errors[0].description"));
-        Assert.Equal("Unable to login to account please check your account exists or is valid.", (string)wrong.Body.SelectToken("errors[0].description"));
-        Assert.All(new[] { unknown, unactivated, wrong }, x => Assert.Null(x.Body["data"]?.Value<string>()));
+        Assert.False((bool)refused.Body["succeeded"]);
+        Assert.Equal(error, (string)refused.Body.SelectToken("errors[0].description"));
+        Assert.Equal(JTokenType.Null, refused.Body["data"].Type);
     }
 
     [Fact]

@@ -122,11 +122,13 @@ public class OrganisationTests
         var ownerToken = await api.SignIn("eve@example.com");
 
         var member = await api.Get("api/organisation-user", memberToken);
+        var added = await api.Post("api/subscribers", new { Name = "Added", FirstName = "Cy", LastName = "Lo", ClientEmail = "cy@example.com" }, ownerToken);
         var admins = await api.Get("api/subscribers", ownerToken);
         var notOwner = await api.Get("api/subscribers", adminToken);
 
         Assert.Equal(403, member.Status);
-        Assert.Equal(new[] { "Acme", "Other" }, admins.Body.SelectToken("data.items").Select(x => (string)x["name"]).Order());
+        Assert.True((bool)added.Body.SelectToken("data.result"));
+        Assert.Equal(new[] { "Acme", "Added", "Other" }, admins.Body.SelectToken("data.items").Select(x => (string)x["name"]).Order());
         Assert.Equal(403, notOwner.Status);
         Assert.Equal(404, (await api.Get("api/clients", ownerToken)).Status);
     }

@@ -27,20 +27,23 @@ namespace LANBERO.Subscriber.Organisations.API.Providers.Mappers
         public SubscriberViewModel Map(User model) => Map(model, null);
 
         /// <summary>
-        /// The user and its organisation are new; the organisation takes the view's name.
+        /// The user and its organisation are new: the organisation takes the view's name and the
+        /// user heads its management team.
         /// </summary>
         public User Map(SubscriberViewModel model)
         {
-            var user = subscriberViewModelMapper.Map(model);
-            return new OrganisationUser
+            var mapped = subscriberViewModelMapper.Map(model);
+            var user = new OrganisationUser
             {
-                FirstName = user.FirstName,
-                LastName = user.LastName,
-                Email = user.Email,
-                UserAccount = user.UserAccount,
-                UserPassword = user.UserPassword,
+                FirstName = mapped.FirstName,
+                LastName = mapped.LastName,
+                Email = mapped.Email,
+                UserAccount = mapped.UserAccount,
+                UserPassword = mapped.UserPassword,
                 Organisation = new Organisation { Name = (model as OrganisationSubscriberViewModel)?.Name }
             };
+            user.Organisation.ManagementTeam = new OrganisationManagement { Organisation = user.Organisation, AdminUser = user };
+            return user;
         }
     }
 }
