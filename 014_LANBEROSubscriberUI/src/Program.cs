@@ -2,6 +2,7 @@ using DataContext.EF.Library;
 using DataContext.EF.Library.Interfaces;
 using JWTTokenHelper;
 using LANBERO.Subscriber.Individual;
+using LANBERO.Subscriber.Individual.Models;
 using LANBERO.Subscriber.Individual.Models.Constants;
 using LANBERO.Subscriber.Individual.Services;
 using LANBERO.Subscriber.Organisations.Services;

@@ -9,6 +9,7 @@ using Microsoft.AspNetCore.Mvc.Razor;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.Options;
+using LANBERO.Subscriber.Individual.Models;
 using LANBERO.Subscriber.Individual.Providers.Converters;
 using LANBERO.Subscriber.Individual.Providers.Converters.Interfaces;
 using LANBERO.Subscriber.TieredOrganisations.Providers.Converters;

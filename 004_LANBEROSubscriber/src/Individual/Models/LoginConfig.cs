@@ -1,4 +1,4 @@
-namespace LANBERO.Subscriber.UI
+namespace LANBERO.Subscriber.Individual.Models
 {
     /// <summary>
     /// The LoginConfig section: where callers sign in, which is the API that also serves the pages'
