@@ -15,11 +15,15 @@ namespace LANBERO.Subscriber.Organisations.API.Providers.Mappers
     {
         public User Map(UserSignupDTO dto, User model = null)
         {
-            var user = (OrganisationUser)new UserSignUpMapper().Map(dto, model as OrganisationUser ?? new OrganisationUser());
-            var organisation = new Organisation { Name = (dto as AdminSignupDTO)?.OrganisationName };
+            var user = (OrganisationUser)new UserSignUpMapper().Map(dto, model as OrganisationUser ?? NewUser());
+            var organisation = NewOrganisation(dto);
             organisation.ManagementTeam = new OrganisationManagement { Organisation = organisation, AdminUser = user };
             user.Organisation = organisation;
             return user;
         }
+
+        protected virtual OrganisationUser NewUser() => new OrganisationUser();
+
+        protected virtual Organisation NewOrganisation(UserSignupDTO dto) => new Organisation { Name = (dto as AdminSignupDTO)?.OrganisationName };
     }
 }

@@ -14,7 +14,7 @@ namespace LANBERO.Subscriber.Organisations.API.Providers.Mappers
     {
         private readonly SubscriberViewModelMapper subscriberViewModelMapper = new();
 
-        public SubscriberViewModel Map(User model, SubscriberViewModel view)
+        public virtual SubscriberViewModel Map(User model, SubscriberViewModel view)
         {
             var organisationView = view as OrganisationSubscriberViewModel ?? new OrganisationSubscriberViewModel();
             subscriberViewModelMapper.Map(model, organisationView);
@@ -33,17 +33,19 @@ namespace LANBERO.Subscriber.Organisations.API.Providers.Mappers
         public User Map(SubscriberViewModel model)
         {
             var mapped = subscriberViewModelMapper.Map(model);
-            var user = new OrganisationUser
-            {
-                FirstName = mapped.FirstName,
-                LastName = mapped.LastName,
-                Email = mapped.Email,
-                UserAccount = mapped.UserAccount,
-                UserPassword = mapped.UserPassword,
-                Organisation = new Organisation { Name = (model as OrganisationSubscriberViewModel)?.Name }
-            };
+            var user = NewUser();
+            user.FirstName = mapped.FirstName;
+            user.LastName = mapped.LastName;
+            user.Email = mapped.Email;
+            user.UserAccount = mapped.UserAccount;
+            user.UserPassword = mapped.UserPassword;
+            user.Organisation = NewOrganisation(model);
             user.Organisation.ManagementTeam = new OrganisationManagement { Organisation = user.Organisation, AdminUser = user };
             return user;
         }
+
+        protected virtual OrganisationUser NewUser() => new OrganisationUser();
+
+        protected virtual Organisation NewOrganisation(SubscriberViewModel model) => new Organisation { Name = (model as OrganisationSubscriberViewModel)?.Name };
     }
 }

@@ -1,6 +1,5 @@
-using LANBERO.Subscriber.Individual.API.Providers.Mappers;
 using LANBERO.Subscriber.Individual.Models.DTO;
-using LANBERO.Subscriber.Individual.SQL.Entities;
+using LANBERO.Subscriber.Organisations.API.Providers.Mappers;
 using LANBERO.Subscriber.Organisations.SQL.Entities;
 using LANBERO.Subscriber.TieredOrganisations.DTO;
 using LANBERO.Subscriber.TieredOrganisations.Providers.Mappers.Interfaces;
@@ -12,20 +11,14 @@ namespace LANBERO.Subscriber.TieredOrganisations.Providers.Mappers
     /// Maps an admin signup to its user, a new top-level organisation of the chosen type and the
     /// management team that the user heads.
     /// </summary>
-    public class TieredSignUpMapper : IClientSignUpMapper
+    public class TieredSignUpMapper : OrganisationSignUpMapper, IClientSignUpMapper
     {
-        public User Map(UserSignupDTO dto, User model = null)
+        protected override OrganisationUser NewUser() => new NTierOrganisationUser();
+
+        protected override Organisation NewOrganisation(UserSignupDTO dto) => new NTierOrganisation
         {
-            var user = (NTierOrganisationUser)new UserSignUpMapper().Map(dto, model as NTierOrganisationUser ?? new NTierOrganisationUser());
-            var signup = dto as TieredAdminSignupDTO;
-            var organisation = new NTierOrganisation
-            {
-                Name = signup?.OrganisationName,
-                SubscriberTypeId = signup?.OrganisationType ?? default
-            };
-            organisation.ManagementTeam = new OrganisationManagement { Organisation = organisation, AdminUser = user };
-            user.Organisation = organisation;
-            return user;
-        }
+            Name = (dto as TieredAdminSignupDTO)?.OrganisationName,
+            SubscriberTypeId = (dto as TieredAdminSignupDTO)?.OrganisationType ?? default
+        };
     }
 }

@@ -1,7 +1,6 @@
-using LANBERO.Subscriber.Individual.API.Providers.Mappers;
-using LANBERO.Subscriber.Individual.API.Providers.Mappers.Interfaces;
 using LANBERO.Subscriber.Individual.Models.ViewModels;
 using LANBERO.Subscriber.Individual.SQL.Entities;
+using LANBERO.Subscriber.Organisations.API.Providers.Mappers;
 using LANBERO.Subscriber.Organisations.SQL.Entities;
 using LANBERO.Subscriber.TieredOrganisations.Providers.Mappers.Interfaces;
 using LANBERO.Subscriber.TieredOrganisations.SQL.Entities;
@@ -11,25 +10,18 @@ namespace LANBERO.Subscriber.TieredOrganisations.Providers.Mappers
 {
     /// <summary>
     /// Maps tiered organisation users and client organisations to their views, and a view back to an
-    /// admin user heading a new organisation.
+    /// admin user heading a new organisation of the view's type.
     /// </summary>
-    public class TieredSubscriberViewModelMapper : ISubscriberViewModelMapper, IClientViewModelMapper
+    public class TieredSubscriberViewModelMapper : OrganisationSubscriberViewModelMapper, IClientViewModelMapper
     {
-        private readonly SubscriberViewModelMapper subscriberViewModelMapper = new();
-
-        public SubscriberViewModel Map(User model, SubscriberViewModel view)
+        public override SubscriberViewModel Map(User model, SubscriberViewModel view)
         {
-            var tieredView = view as TieredOrganisationSubscriberViewModel ?? new TieredOrganisationSubscriberViewModel();
-            subscriberViewModelMapper.Map(model, tieredView);
-            var organisation = (model as OrganisationUser)?.Organisation;
-            tieredView.Name = organisation?.Name;
-            tieredView.UsersCount = organisation?.UsersCount ?? 0;
-            tieredView.ClientCount = (organisation as NTierOrganisation)?.ClientCount ?? 0;
-            tieredView.OrganisationType = (organisation as NTierOrganisation)?.SubscriberTypeId ?? default;
+            var tieredView = (TieredOrganisationSubscriberViewModel)base.Map(model, view as TieredOrganisationSubscriberViewModel ?? new TieredOrganisationSubscriberViewModel());
+            var organisation = (model as OrganisationUser)?.Organisation as NTierOrganisation;
+            tieredView.ClientCount = organisation?.ClientCount ?? 0;
+            tieredView.OrganisationType = organisation?.SubscriberTypeId ?? default;
             return tieredView;
         }
-
-        public SubscriberViewModel Map(User model) => Map(model, null);
 
         /// <summary>
         /// A client is shown by its organisation's id, with its admin's details.
@@ -51,26 +43,12 @@ namespace LANBERO.Subscriber.TieredOrganisations.Providers.Mappers
             return view;
         }
 
-        public User Map(SubscriberViewModel model)
+        protected override OrganisationUser NewUser() => new NTierOrganisationUser();
+
+        protected override Organisation NewOrganisation(SubscriberViewModel model) => new NTierOrganisation
         {
-            var mapped = subscriberViewModelMapper.Map(model);
-            var tieredView = model as TieredOrganisationSubscriberViewModel;
-            var user = new NTierOrganisationUser
-            {
-                FirstName = mapped.FirstName,
-                LastName = mapped.LastName,
-                Email = mapped.Email,
-                UserAccount = mapped.UserAccount,
-                UserPassword = mapped.UserPassword
-            };
-            var organisation = new NTierOrganisation
-            {
-                Name = tieredView?.Name,
-                SubscriberTypeId = tieredView?.OrganisationType ?? default
-            };
-            organisation.ManagementTeam = new OrganisationManagement { Organisation = organisation, AdminUser = user };
-            user.Organisation = organisation;
-            return user;
-        }
+            Name = (model as TieredOrganisationSubscriberViewModel)?.Name,
+            SubscriberTypeId = (model as TieredOrganisationSubscriberViewModel)?.OrganisationType ?? default
+        };
     }
 }
