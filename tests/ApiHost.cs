@@ -3,6 +3,8 @@ using System.Text;
 using System.Text.RegularExpressions;
 using DataContext.EF.Library;
 using LANBERO.Subscriber.API;
+using LANBERO.Subscriber.Organisations.SQL.Entities;
+using LANBERO.Subscriptions.Plans.SQL.Entities;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Mvc.Testing;
 using Microsoft.Extensions.DependencyInjection;
@@ -95,6 +97,37 @@ public sealed class ApiHost : IDisposable
         await SignUp(email, extra);
         await Post("api/signup/activate-account", new { ActivationCode = MailedCode(email, "REG") });
         return await SignIn(email);
+    }
+
+    /// <summary>Activates an account made for someone by its mailed code, sets its password by that code and signs in.</summary>
+    public async Task<string> Join(string email)
+    {
+        var code = MailedCode(email, "REG");
+        await Post("api/signup/activate-account", new { ActivationCode = code });
+        await Post("api/changepassword", new { ResetCode = code, Password = "Secret123!", ConfirmPassword = "Secret123!" });
+        return await SignIn(email);
+    }
+
+    /// <summary>A plan with the given limits, contracted by the organisation of the user with this email.</summary>
+    public void Contract(string email, ContractStatus status, params (string Resource, int Limit)[] limits)
+    {
+        Query(db =>
+        {
+            var plan = new Plan { Name = "Team" };
+            foreach (var (resource, limit) in limits)
+            {
+                plan.Features.Add(new PlanFeature { Resource = resource, Limit = limit });
+            }
+            db.Add(new OrganisationContract
+            {
+                OrganisationId = db.Set<OrganisationUser>().Single(x => x.Email == email).OrganisationId,
+                Plan = plan,
+                ContractStatusId = status,
+                StartDate = DateTimeOffset.UtcNow,
+                NextRenewDate = DateTimeOffset.UtcNow.AddMonths(1)
+            });
+            return db.SaveChanges();
+        });
     }
 
     /// <summary>Names the user with this email as the site's owner in the running program's settings.</summary>

@@ -8,25 +8,6 @@ public class OrganisationTests
 
     private static object NewUser(string email) => new { FirstName = "Bob", LastName = "Ray", ClientEmail = email };
 
-    /// <summary>A plan allowing the given number of users, contracted by the organisation of the user.</summary>
-    internal static void Contract(ApiHost api, string adminEmail, string resource, int limit, ContractStatus status = ContractStatus.Active)
-    {
-        api.Query(db =>
-        {
-            var organisationId = db.Set<OrganisationUser>().Single(x => x.Email == adminEmail).OrganisationId;
-            var plan = new Plan { Name = "Team", Features = { new PlanFeature { Resource = resource, Limit = limit } } };
-            db.Add(new OrganisationContract
-            {
-                OrganisationId = organisationId,
-                Plan = plan,
-                ContractStatusId = status,
-                StartDate = DateTimeOffset.UtcNow,
-                NextRenewDate = DateTimeOffset.UtcNow.AddMonths(1)
-            });
-            return db.SaveChanges();
-        });
-    }
-
     [Fact]
     public async Task SignupStoresTheAdminWithItsOrganisationAndManagementTeam()
     {
@@ -61,7 +42,7 @@ public class OrganisationTests
         using var api = new ApiHost("Organisation");
         var token = await api.Member("ann@example.com", Acme);
         var otherToken = await api.Member("eve@example.com", new { OrganisationName = "Other" });
-        Contract(api, "ann@example.com", "CREATE-USERS", 5);
+        api.Contract("ann@example.com", ContractStatus.Active, ("CREATE-USERS", 5));
 
         var added = await api.Post("api/organisation-user", NewUser("bob@example.com"), token);
         var empty = await api.Post("api/organisation-user", "", token);
@@ -98,7 +79,7 @@ public class OrganisationTests
         var token = await api.Member("ann@example.com", Acme);
         if (status.HasValue)
         {
-            Contract(api, "ann@example.com", "CREATE-USERS", limit, status.Value);
+            api.Contract("ann@example.com", status.Value, ("CREATE-USERS", limit));
         }
 
         var response = await api.Post("api/organisation-user", NewUser("bob@example.com"), token);
@@ -113,11 +94,9 @@ public class OrganisationTests
         using var api = new ApiHost("Organisation");
         var adminToken = await api.Member("ann@example.com", Acme);
         await api.Member("eve@example.com", new { OrganisationName = "Other" });
-        Contract(api, "ann@example.com", "CREATE-USERS", 5);
+        api.Contract("ann@example.com", ContractStatus.Active, ("CREATE-USERS", 5));
         await api.Post("api/organisation-user", NewUser("bob@example.com"), adminToken);
-        await api.Post("api/signup/activate-account", new { ActivationCode = api.MailedCode("bob@example.com", "REG") });
-        await api.Post("api/changepassword", new { ResetCode = api.MailedCode("bob@example.com", "REG"), Password = "Bob12345!" });
-        var memberToken = await api.SignIn("bob@example.com", "Bob12345!");
+        var memberToken = await api.Join("bob@example.com");
         api.MakeOwner("eve@example.com");
         var ownerToken = await api.SignIn("eve@example.com");
 

@@ -15,35 +15,13 @@ public class TieredOrganisationTests
     private static object Client(string email, OrganisationTypeId type, string name = "Client") =>
         new { FirstName = "Cy", LastName = "Roe", ClientEmail = email, Name = name, OrganisationType = type };
 
-    /// <summary>A plan with the given limits, contracted by the organisation of the user with this email.</summary>
-    private static void Contract(ApiHost api, string email, ContractStatus status, params (string Resource, int Limit)[] limits) =>
-        api.Query(db =>
-        {
-            var plan = new Plan { Name = "Tiers" };
-            foreach (var (resource, limit) in limits)
-            {
-                plan.Features.Add(new PlanFeature { Resource = resource, Limit = limit });
-            }
-            db.Add(new OrganisationContract { OrganisationId = OrgOf(db, email), Plan = plan, ContractStatusId = status, StartDate = DateTimeOffset.UtcNow });
-            return db.SaveChanges();
-        });
-
-    private static void Clients(ApiHost api, string email, int limit) => Contract(api, email, ContractStatus.Active, ("CREATE-CLIENTS", limit));
+    private static void Clients(ApiHost api, string email, int limit) => api.Contract(email, ContractStatus.Active, ("CREATE-CLIENTS", limit));
 
     private static Guid OrgOf(DataContext.EF.Library.EntityDatabaseContext db, string email) =>
         db.Set<OrganisationUser>().Single(x => x.Email == email).OrganisationId;
 
     private static NTierOrganisation Organisation(ApiHost api, string email) =>
         api.Query(db => db.Set<NTierOrganisation>().Include(x => x.ManagementTeam).Single(x => x.Id == OrgOf(db, email)));
-
-    /// <summary>Activates an account made for someone by its mailed code, sets its password by that code and signs in.</summary>
-    private static async Task<string> Join(ApiHost api, string email)
-    {
-        var code = api.MailedCode(email, "REG");
-        await api.Post("api/signup/activate-account", new { ActivationCode = code });
-        await api.Post("api/changepassword", new { ResetCode = code, Password = "Secret123!", ConfirmPassword = "Secret123!" });
-        return await api.SignIn(email);
-    }
 
     [Fact]
     public async Task SignupMakesATopLevelOrganisationOfTheTypeAndTheTokenAndSessionCarryIt()
@@ -69,9 +47,9 @@ public class TieredOrganisationTests
     {
         using var api = new ApiHost(Tiered);
         var ann = await api.Member("ann@example.com", Org("Acme", AssetOwner));
-        Contract(api, "ann@example.com", ContractStatus.Active, ("CREATE-USERS", 5));
+        api.Contract("ann@example.com", ContractStatus.Active, ("CREATE-USERS", 5));
         await api.Post("api/organisation-user", new { FirstName = "Bob", LastName = "Ray", ClientEmail = "bob@example.com" }, ann);
-        var bob = await Join(api, "bob@example.com");
+        var bob = await api.Join("bob@example.com");
 
         var annStatuses = new[] { (await api.Get("api/clients", ann)).Status, (await api.Get("api/organisation-user", ann)).Status, (await api.Get("api/subscribers", ann)).Status };
         var bobStatuses = new[] { (await api.Get("api/clients", bob)).Status, (await api.Get("api/organisation-user", bob)).Status };
@@ -94,7 +72,7 @@ public class TieredOrganisationTests
         await api.Post("api/clients", Client("cy@example.com", AssetOwner), owner);
         api.Query(db => db.Set<NTierOrganisation>().Where(x => x.Name == "Client").ExecuteUpdate(x => x.SetProperty(y => y.SubscriberTypeId, type)));
 
-        var token = await Join(api, "cy@example.com");
+        var token = await api.Join("cy@example.com");
 
         Assert.Equal(clients, (await api.Get("api/clients", token)).Status);
         Assert.Equal(200, (await api.Get("api/organisation-user", token)).Status);
@@ -169,7 +147,7 @@ public class TieredOrganisationTests
         Clients(api, "con@example.com", 5);
         await api.Post("api/clients", Client("a@example.com", AssetOwner, "OfMan"), manager);
         await api.Post("api/clients", Client("b@example.com", AssetManager, "OfCon"), controller);
-        var subManager = await Join(api, "b@example.com");
+        var subManager = await api.Join("b@example.com");
         Clients(api, "b@example.com", 5);
         await api.Post("api/clients", Client("c@example.com", AssetOwner, "OfBoth"), subManager);
         api.MakeOwner("man@example.com");
@@ -196,7 +174,7 @@ public class TieredOrganisationTests
         var token = await api.Member("ann@example.com", Org("Acme", AssetManager));
         if (status != null)
         {
-            Contract(api, "ann@example.com", status.Value, ("CREATE-CLIENTS", limit));
+            api.Contract("ann@example.com", status.Value, ("CREATE-CLIENTS", limit));
         }
         var acme = Organisation(api, "ann@example.com").Id;
         api.Query(db => { db.AddRange(Enumerable.Range(0, existing).Select(i => new NTierOrganisation { Name = $"Old{i}", ParentCompanyId = acme })); return db.SaveChanges(); });
@@ -214,7 +192,7 @@ public class TieredOrganisationTests
         var token = await api.Member("ann@example.com", Org("Acme", AssetManager));
         Clients(api, "ann@example.com", 5);
         await api.Post("api/clients", Client("cy@example.com", AssetOwner), token);
-        var client = await Join(api, "cy@example.com");
+        var client = await api.Join("cy@example.com");
 
         var own = (await api.Get("api/setup-status", token)).Body.SelectToken("data");
         var ofClient = (await api.Get("api/setup-status", client)).Body.SelectToken("data");
@@ -230,7 +208,7 @@ public class TieredOrganisationTests
         using var api = new ApiHost(Tiered);
         var token = await api.Member("ann@example.com", Org("Acme", AssetManager));
         await api.Member("eve@example.com", Org("Other", AssetOwner));
-        Contract(api, "ann@example.com", ContractStatus.Active, ("CREATE-CLIENTS", 5), ("CREATE-USERS", 5));
+        api.Contract("ann@example.com", ContractStatus.Active, ("CREATE-CLIENTS", 5), ("CREATE-USERS", 5));
         await api.Post("api/clients", Client("cy@example.com", AssetOwner), token);
         await api.Post("api/organisation-user", new { FirstName = "Bob", LastName = "Ray", ClientEmail = "bob@example.com" }, token);
         api.MakeOwner("ann@example.com");
@@ -247,7 +225,7 @@ public class TieredOrganisationTests
     {
         using var api = new ApiHost(Tiered);
         var token = await api.Member("ann@example.com", Org("Acme", AssetManager));
-        Contract(api, "ann@example.com", ContractStatus.Active, ("CREATE-USERS", 5));
+        api.Contract("ann@example.com", ContractStatus.Active, ("CREATE-USERS", 5));
 
         var added = await api.Post("api/organisation-user", new { FirstName = "Bob", LastName = "Ray", ClientEmail = "bob@example.com" }, token);
         var bob = api.Query(db => db.Set<NTierOrganisationUser>().Single(x => x.Email == "bob@example.com"));
