@@ -1,5 +1,3 @@
-using DataContext.EF.Library;
-using DataContext.EF.Library.Interfaces;
 using Data.SQL.Service;
 using JWTTokenHelper;
 using LANBERO.Payments.Providers.UserSession.Interfaces;
@@ -46,7 +44,6 @@ using LANBERO.Subscriptions.Plans.Services.Interfaces;
 using LANBERO.Subscriptions.Plans.SQL.Entities;
 using Messaging.Services;
 using Messaging.Services.Models;
-using Microsoft.EntityFrameworkCore;
 
 namespace LANBERO.Subscriber.API;
 
@@ -60,9 +57,7 @@ public static class SubscriberAPIServices
         services.AddSingleton(configuration.GetSection(nameof(JwtConfig)).Get<JwtConfig>())
             .AddSingleton(configuration.GetSection(nameof(SendGridConfig)).Get<SendGridConfig>())
             .AddSingleton<MessageService>()
-            .AddSingleton(new EntityModelConfiguration { Key = $"{apiType}", Configure = model => SubscriberModel.Configure(model, apiType != SubscriberAPIType.Basic, apiType == SubscriberAPIType.TieredOrganisation) })
-            .AddDbContext<EntityDatabaseContext>(options => options.UseSqlite(configuration.GetConnectionString("Subscriber")))
-            .AddScoped<IUnitOfWork<EntityDatabaseContext>, UnitOfWork<EntityDatabaseContext>>()
+            .AddSubscriberDatabase(configuration, $"{apiType}", apiType != SubscriberAPIType.Basic, apiType == SubscriberAPIType.TieredOrganisation)
             .AddScoped<UserService>()
             .AddScoped<SubscriberContractService>()
             .AddScoped<IEmailContentServiceProvider, EmailContentServiceProvider>()

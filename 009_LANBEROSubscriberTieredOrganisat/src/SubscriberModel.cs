@@ -1,4 +1,8 @@
+using DataContext.EF.Library;
+using DataContext.EF.Library.Interfaces;
 using Microsoft.EntityFrameworkCore;
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
 using LANBERO.Subscriber.Individual.SQL.Configurations;
 using LANBERO.Subscriber.Organisations.SQL.Configurations;
 using LANBERO.Subscriber.TieredOrganisations.SQL.Configurations;
@@ -12,6 +16,16 @@ namespace LANBERO.Subscriber.TieredOrganisations;
 /// </summary>
 public static class SubscriberModel
 {
+    /// <summary>
+    /// The SQLite database of the "Subscriber" connection string, with the entities of the mode.
+    /// </summary>
+    public static IServiceCollection AddSubscriberDatabase(this IServiceCollection services, IConfiguration configuration, string mode, bool organisations, bool tiers)
+    {
+        return services.AddSingleton(new EntityModelConfiguration { Key = mode, Configure = model => Configure(model, organisations, tiers) })
+            .AddDbContext<EntityDatabaseContext>(options => options.UseSqlite(configuration.GetConnectionString("Subscriber")))
+            .AddScoped<IUnitOfWork<EntityDatabaseContext>, UnitOfWork<EntityDatabaseContext>>();
+    }
+
     public static void Configure(ModelBuilder model, bool organisations, bool tiers)
     {
         PlansModel.Configure(model)

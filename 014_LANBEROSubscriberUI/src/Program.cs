@@ -1,5 +1,3 @@
-using DataContext.EF.Library;
-using DataContext.EF.Library.Interfaces;
 using JWTTokenHelper;
 using LANBERO.Subscriber.Individual;
 using LANBERO.Subscriber.Individual.Models;
@@ -10,7 +8,6 @@ using LANBERO.Subscriber.TieredOrganisations.Services;
 using LANBERO.Subscriber.TieredOrganisations;
 using LANBERO.Subscriber.UI;
 using Microsoft.AspNetCore.Authentication.JwtBearer;
-using Microsoft.EntityFrameworkCore;
 
 var builder = WebApplication.CreateBuilder(args);
 var configuration = builder.Configuration;
@@ -18,9 +15,7 @@ var uiType = configuration.GetValue("SubscriberUIType", SubscriberUIType.Basic);
 
 // The claims middleware reads the users from the API's database, with the API's model of the mode.
 builder.Services.RegisterSubscriberUI(uiType, builder.Environment, configuration)
-    .AddSingleton(new EntityModelConfiguration { Key = $"{uiType}", Configure = model => SubscriberModel.Configure(model, uiType != SubscriberUIType.Basic, uiType == SubscriberUIType.TieredOrganisation) })
-    .AddDbContext<EntityDatabaseContext>(options => options.UseSqlite(configuration.GetConnectionString("Subscriber")))
-    .AddScoped<IUnitOfWork<EntityDatabaseContext>, UnitOfWork<EntityDatabaseContext>>()
+    .AddSubscriberDatabase(configuration, $"{uiType}", uiType != SubscriberUIType.Basic, uiType == SubscriberUIType.TieredOrganisation)
     .AddScoped<UserService>()
     .AddScoped<OrganisationUserService>()
     .AddScoped<NTierOrganisationUserService>()
