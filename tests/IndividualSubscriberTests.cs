@@ -144,8 +144,8 @@ public class IndividualSubscriberTests
 
         var byCode = await api.Post("api/changepassword", new { ResetCode = activationCode, Password = "ByCode1!" });
         var unknownCode = await api.Post("api/changepassword", new { ResetCode = "REG-unknown", Password = "ByCode1!" });
-        var wrongOld = await api.Post("api/changepassword/request", new { OldPassword = "Secret123!", NewPassword = "Mine1!" }, token);
-        var byOld = await api.Post("api/changepassword/request", new { OldPassword = "ByCode1!", NewPassword = "Mine1!" }, token);
+        var wrongOld = await api.Post("api/changepassword/request", new { OldPassword = "Secret123!", NewPassword = "Mine1!", ConfirmPassword = "Mine1!" }, token);
+        var byOld = await api.Post("api/changepassword/request", new { OldPassword = "ByCode1!", NewPassword = "Mine1!", ConfirmPassword = "Mine1!" }, token);
         var anonymous = await api.Post("api/changepassword/request", new { OldPassword = "Mine1!", NewPassword = "Other1!" });
 
         Assert.True((bool)byCode.Body.SelectToken("data.result"));
@@ -168,6 +168,7 @@ public class IndividualSubscriberTests
 
         var added = await api.Post("api/subscribers", new { FirstName = "Bob", LastName = "Ray", ClientEmail = "bob@example.com" }, ownerToken);
         var list = await api.Get("api/subscribers", ownerToken);
+        var filtered = await api.Get("api/subscribers?filter=bob@", ownerToken);
         var bobId = (string)list.Body.SelectToken("data.items[?(@.clientEmail == 'bob@example.com')].id");
         var patched = await api.Send(HttpMethod.Patch, $"api/subscribers/{bobId}", new { FirstName = "Robert", LastName = "Ray", AccountActivated = true, AccountLocked = false, PasswordLocked = true }, ownerToken);
         var bob = await api.Get($"api/subscribers/{bobId}", ownerToken);
@@ -176,6 +177,7 @@ public class IndividualSubscriberTests
         Assert.True((bool)added.Body.SelectToken("data.result"));
         Assert.Contains("Subject: Welcome. Your account activation link.", Assert.Single(api.Mails("bob@example.com")));
         Assert.Equal(3, (int)list.Body.SelectToken("data.count"));
+        Assert.Equal("bob@example.com", (string)Assert.Single(filtered.Body.SelectToken("data.items"))["clientEmail"]);
         Assert.True((bool)patched.Body["data"]);
         Assert.Equal("Robert", (string)bob.Body.SelectToken("data.firstName"));
         Assert.True((bool)bob.Body.SelectToken("data.accountActivated"));

@@ -103,11 +103,15 @@ public class OrganisationTests
         var member = await api.Get("api/organisation-user", memberToken);
         var added = await api.Post("api/subscribers", new { Name = "Added", FirstName = "Cy", LastName = "Lo", ClientEmail = "cy@example.com" }, ownerToken);
         var admins = await api.Get("api/subscribers", ownerToken);
+        var filtered = await api.Get("api/subscribers?filter=Ac", ownerToken);
+        var acme = await api.Get($"api/subscribers/{api.Query(db => db.Set<OrganisationUser>().Single(x => x.Email == "ann@example.com").Id)}", ownerToken);
         var notOwner = await api.Get("api/subscribers", adminToken);
 
         Assert.Equal(403, member.Status);
         Assert.True((bool)added.Body.SelectToken("data.result"));
         Assert.Equal(new[] { "Acme", "Added", "Other" }, admins.Body.SelectToken("data.items").Select(x => (string)x["name"]).Order());
+        Assert.Equal("Acme", (string)Assert.Single(filtered.Body.SelectToken("data.items"))["name"]);
+        Assert.Equal("ann@example.com", (string)acme.Body.SelectToken("data.clientEmail"));
         Assert.Equal(403, notOwner.Status);
         Assert.Equal(404, (await api.Get("api/clients", ownerToken)).Status);
     }

@@ -86,6 +86,7 @@ public class TieredOrganisationTests
         Clients(api, "ann@example.com", 5);
 
         var added = await api.Post("api/clients", Client("cy@example.com", AssetOwner, "Cyco"), token);
+        var again = await api.Post("api/clients", Client("cy@example.com", AssetOwner, "Cyco Again"), token);
         var client = Organisation(api, "cy@example.com");
         api.Query(db => { db.Add(new NTierOrganisation { Name = "Sub", ParentCompanyId = client.Id }); return db.SaveChanges(); });
         var list = await api.Get("api/clients", token);
@@ -97,6 +98,8 @@ public class TieredOrganisationTests
         }, token);
 
         Assert.True((bool)added.Body.SelectToken("data.result"));
+        Assert.Equal(200, again.Status);
+        Assert.NotEmpty(again.Body["errors"]);
         Assert.Equal(Organisation(api, "ann@example.com").Id, client.ParentCompanyId);
         var mails = api.Mails("cy@example.com");
         Assert.Equal(2, mails.Length);
@@ -214,10 +217,12 @@ public class TieredOrganisationTests
         api.MakeOwner("ann@example.com");
 
         var items = (await api.Get("api/subscribers", token)).Body.SelectToken("data.items").OrderBy(x => (string)x["clientEmail"]).ToArray();
+        var filtered = await api.Get("api/subscribers?filter=Oth", token);
 
         Assert.Equal(new[] { "ann@example.com", "eve@example.com" }, items.Select(x => (string)x["clientEmail"]));
         Assert.Equal(("Acme", 2, 1), ((string)items[0]["name"], (int)items[0]["usersCount"], (int)items[0]["clientCount"]));
         Assert.Equal(("Other", 1, 0), ((string)items[1]["name"], (int)items[1]["usersCount"], (int)items[1]["clientCount"]));
+        Assert.Equal("eve@example.com", (string)Assert.Single(filtered.Body.SelectToken("data.items"))["clientEmail"]);
     }
 
     [Fact]

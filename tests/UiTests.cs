@@ -1,5 +1,6 @@
 using System.Net;
 using System.Net.Http.Headers;
+using System.Security.Claims;
 using System.Text;
 using JWTTokenHelper;
 using DataContext.EF.Library;
@@ -9,7 +10,9 @@ using LANBERO.Subscriber.TieredOrganisations.Enums;
 using LANBERO.Subscriber.TieredOrganisations.Services;
 using LANBERO.Subscriber.TieredOrganisations.SQL.Entities;
 using LANBERO.Subscriber.UI;
+using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc.Testing;
 using Microsoft.AspNetCore.TestHost;
 using Microsoft.Extensions.DependencyInjection;
@@ -76,6 +79,20 @@ public class UiTests
             Assert.Contains("Acme Client", html);
             Assert.Contains("Resend Email", html);
         }
+    }
+
+    [Theory]
+    [InlineData("AssetOwner", false)]
+    [InlineData("AssetManager", true)]
+    public async Task ManageClientsPolicyAdmitsOnlyAManagerOrController(string subscriberType, bool admitted)
+    {
+        using var ui = Ui("TieredOrganisation");
+        var http = new DefaultHttpContext { User = new ClaimsPrincipal(new ClaimsIdentity(new[] { new Claim("subscriber_type", subscriberType) }, "Bearer")) };
+        ui.Services.GetRequiredService<IHttpContextAccessor>().HttpContext = http;
+
+        var result = await ui.Services.GetRequiredService<IAuthorizationService>().AuthorizeAsync(http.User, http, "ManageClients");
+
+        Assert.Equal(admitted, result.Succeeded);
     }
 
     // An admin of a top-level tiered organisation, saved through the UI's own services.

@@ -155,9 +155,20 @@ namespace LANBERO.Subscriber.Individual.Services
                 return errorResult;
             }
 
+            if (newPassword != confirmPasssword)
+            {
+                ServiceResult<AccountUpdateResult<bool>> errorResult = new ServiceResult<AccountUpdateResult<bool>>() { Data = resultData };
+                errorResult.AddError(new ServiceResultError()
+                {
+                    Code = "UI-ERROR",
+                    Description = "newPassword and confirmPassword do not match"
+                });
+                return errorResult;
+            }
+
             ServiceResult<T> user = await GetAsync(x => x.Id == userId, x => x.Include(x => x.UserPassword).Include(y => y.UserAccount));
             
-            if (user.Data.UserAccount == null)
+            if (user.Data?.UserAccount == null)
             {
                 resultData.Result = false;
                 return user.CloneTo<AccountUpdateResult<bool>>(resultData);

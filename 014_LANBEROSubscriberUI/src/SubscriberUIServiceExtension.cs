@@ -195,6 +195,8 @@ namespace LANBERO.Subscriber.UI
                         {
                             options.Conventions.AuthorizeAreaPage("Clients", "/Index", "CLIENT");
                             options.Conventions.AuthorizeAreaPage("Clients", "/Manage", "CLIENT");
+                            options.Conventions.AuthorizeAreaPage("Users", "/Index", "USER");
+                            options.Conventions.AuthorizeAreaPage("Users", "/Manage", "USER");
                         });
                     break;
                 default:

@@ -64,6 +64,11 @@ public class AuthenticateController : ControllerBase
     [ProducesResponseType(400)]
     public async Task<IActionResult> Post([FromBody] UserCredentialDto? credentialsDto)
     {
+        if (credentialsDto == null)
+        {
+            return BadRequest();
+        }
+
         // Sign-in is anonymous; the user is looked up from the submitted credentials before the
         // handler checks the password.
         var user = await authUserFetchService.GetUser(credentialsDto!);

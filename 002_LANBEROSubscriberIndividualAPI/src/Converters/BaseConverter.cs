@@ -30,6 +30,11 @@ public class BaseConverter<TBase, TTarget> : JsonConverter
         {
             throw new ArgumentException($"Invalid type {objectType}");
         }
+
+        if (reader.TokenType == JsonToken.Null)
+        {
+            return null;
+        }
     
         var jObject = JObject.Load(reader);
 

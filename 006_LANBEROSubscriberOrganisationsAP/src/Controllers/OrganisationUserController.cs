@@ -69,7 +69,7 @@ public class OrganisationUserController : ControllerBase
 
         var param = FetchPagedOperation<OrganisationUser>.BuildParameter(new CRUDRepositoryParameter<OrganisationUser>
         {
-            Filter = x => x.OrganisationId == orgId,
+            Filter = x => x.OrganisationId == orgId && (string.IsNullOrEmpty(filter) || x.FirstName.Contains(filter) || x.LastName.Contains(filter) || x.Email.Contains(filter)),
             Include = x => x.Include(y => y.UserAccount).Include(y => y.UserPassword)
         }, page ?? 1, 20);
 
@@ -179,6 +179,10 @@ public class OrganisationUserController : ControllerBase
         var orgId = IdentityUserSession.Context.OrganisationId();
         var get = await organisationUserService.GetAsync(x => x.Id == id && x.OrganisationId == orgId,
             include: x => x.Include(y => y.UserAccount).Include(y => y.UserPassword));
+        if (!get.Succeeded)
+        {
+            return Ok(get.CloneTo(false));
+        }
 
         var jsonPatchDocument = new JsonPatchDocument<OrganisationUser>();
         if(user is OrganisationUser subscriber)

@@ -110,7 +110,8 @@ namespace LANBERO.Subscriber.TieredOrganisations.Controllers
         {
             try
             {
-                var organisationFilter = (Expression<Func<NTierOrganisation, bool>>)(x => x.ParentCompanyId != null);
+                var organisationFilter = (Expression<Func<NTierOrganisation, bool>>)(x => x.ParentCompanyId != null && (string.IsNullOrEmpty(filter) || x.Name.Contains(filter)
+                    || x.ManagementTeam.AdminUser.FirstName.Contains(filter) || x.ManagementTeam.AdminUser.LastName.Contains(filter) || x.ManagementTeam.AdminUser.Email.Contains(filter)));
 
                 organisationFilter = await GetOrganisationExpression(organisationFilter);
 
@@ -326,7 +327,7 @@ namespace LANBERO.Subscriber.TieredOrganisations.Controllers
                 }));
             }
 
-            if (result.Data.Id == Guid.Empty)
+            if (result.Succeeded && result.Data.Id == Guid.Empty)
             {
                 return NoContent();
             }

@@ -17,7 +17,7 @@ namespace LANBERO.Subscriber.TieredOrganisations.AuthorizationHandlers
             }else if(context.Resource is HttpContext httpContext)
             {
                 httpContext.Response.Redirect("/dashboard");
-                context.Succeed(requirement);
+                context.Fail();
             }
            
             return Task.CompletedTask;

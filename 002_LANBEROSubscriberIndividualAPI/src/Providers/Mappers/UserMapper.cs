@@ -19,14 +19,13 @@ namespace LANBERO.Subscriber.Individual.API.Providers.Mappers
         /// <returns>The resulting <see cref="User"/>.</returns>
         public User Map(UserDTO? dto, User? model = null)
         {
-            // Always builds a new User holding only the email and names. UserAccount and
-            // UserPassword are left unset.
-            return new User
-            {
-                Email = dto?.Email,
-                FirstName = dto?.FirstName,
-                LastName = dto?.LastName
-            };
+            // Fills the given User, or a new one, with the email and names only. UserAccount and
+            // UserPassword are left as they are.
+            model ??= new User();
+            model.Email = dto?.Email;
+            model.FirstName = dto?.FirstName;
+            model.LastName = dto?.LastName;
+            return model;
         }
     }
 }

@@ -100,10 +100,10 @@ namespace LANBERO.Subscriber.Individual.API.Providers.Services
         /// <returns>A paginated list of SubscriberViewModel</returns>
         public async Task<ServiceResult<IPaginate<SubscriberViewModel>>> FetchSubscribers(int? page, string filter)
         {
-            // The filter argument is not applied here; every user matches. A null page becomes
-            // page 1, and pages hold 20 users each.
+            // An empty filter matches every user, else a part of the names or email. A null page
+            // becomes page 1, and pages hold 20 users each.
             var users = await userService.GetAsync(Data.SQL.Client.Operations.FetchPagedOperation<User>.BuildParameter(new(){
-                Filter = x => true,
+                Filter = x => string.IsNullOrEmpty(filter) || x.FirstName.Contains(filter) || x.LastName.Contains(filter) || x.Email.Contains(filter),
                 Include = subscriberExpression.Include
             }, page ?? 1, 20));
 
@@ -121,6 +121,10 @@ namespace LANBERO.Subscriber.Individual.API.Providers.Services
             // is loaded separately below.
             var entity = subscriberViewModelMapper.Map(model);
             var userEntity = await userService.GetAsync(x => x.Id == id, subscriberExpression.Include);
+            if (!userEntity.Succeeded)
+            {
+                return userEntity.CloneTo(false);
+            }
 
             // Only names and the activation, account lock and password lock flags are replaced;
             // other fields keep their stored values.
@@ -131,8 +135,7 @@ namespace LANBERO.Subscriber.Individual.API.Providers.Services
             patch.Replace(x => x.UserAccount.AccountLocked, entity.UserAccount.AccountLocked);
             patch.Replace(x => x.UserPassword.PasswordLocked, entity.UserPassword.PasswordLocked);
 
-            // The patch is applied to userEntity.Data, which needs the lookup above to have found
-            // the user.
+            // The patch is applied to userEntity.Data, which the lookup above has found.
             return await userService.PatchAsync(userEntity.Data, patch);
         }
     }

@@ -84,22 +84,23 @@ public class OrganisationSubscriberServiceProvider : ISubscriberServiceProvider
     /// </summary>
     public async Task<ServiceResult<SubscriberViewModel>> FetchSubscriber(Guid id)
     {
-        ServiceResult<OrganisationUser> result = await userService.GetAsync(x => x.Organisation.ManagementTeam.AdminUserId == id,
+        ServiceResult<OrganisationUser> result = await userService.GetAsync(x => x.Id == id && x.Organisation.ManagementTeam.AdminUserId == id,
 			subscriberExpression.Include);
         
         return result.CloneFrom<OrganisationUser, SubscriberViewModel>(subscriberViewModelMapper.Map);
     }
 
     /// <summary>
-    /// Lists only users who are their own organisation's admin, 20 per page. Page defaults to 1
-    /// when null.
+    /// Lists only users who are their own organisation's admin, 20 per page, matching a non-empty
+    /// filter in the organisation's name or the admin's names or email. Page defaults to 1 when null.
     /// </summary>
     public async Task<ServiceResult<IPaginate<SubscriberViewModel>>> FetchSubscribers(int? page, string? filter)
     {
         var operationParameter = FetchPagedOperation<OrganisationUser>.BuildParameter(
             new CRUDRepositoryParameter<OrganisationUser>
             {
-                Filter = x => x.Organisation.ManagementTeam.AdminUserId == x.Id,
+                Filter = x => x.Organisation.ManagementTeam.AdminUserId == x.Id && (string.IsNullOrEmpty(filter)
+                    || x.Organisation.Name.Contains(filter) || x.FirstName.Contains(filter) || x.LastName.Contains(filter) || x.Email.Contains(filter)),
                 Include = subscriberExpression.Include
             }, page ?? 1, 20);
 
@@ -118,6 +119,10 @@ public class OrganisationSubscriberServiceProvider : ISubscriberServiceProvider
 
         ServiceResult<OrganisationUser> user1 = await userService.GetAsync(x => x.Id == id, 
 			subscriberExpression.Include);
+        if (!user1.Succeeded)
+        {
+            return user1.CloneTo(false);
+        }
 
         var patch = new JsonPatchDocument<OrganisationUser>();
 
@@ -132,7 +137,6 @@ public class OrganisationSubscriberServiceProvider : ISubscriberServiceProvider
             patch.Replace(x => x.Organisation!.Name, _orgUser.Organisation!.Name);
         }
 
-        // user1.Data is assumed non-null, so an unknown id reaches PatchAsync with null.
         return await userService.PatchAsync(user1.Data!, patch);
     }
 }

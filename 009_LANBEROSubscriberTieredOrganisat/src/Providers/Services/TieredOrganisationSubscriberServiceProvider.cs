@@ -86,7 +86,7 @@ namespace LANBERO.Subscriber.TieredOrganisations.Providers.Services
             // team, so a member who is not the admin, or a sub-organisation's admin, yields no
             // data.
             var result = await userService.GetAsync(
-                x => x.Organisation.ManagementTeam.AdminUserId == id && ((NTierOrganisation)x.Organisation).ParentCompanyId == null,
+                x => x.Id == id && x.Organisation.ManagementTeam.AdminUserId == id && ((NTierOrganisation)x.Organisation).ParentCompanyId == null,
                 subscriberExpression.Include);
 
             return result.CloneFrom(subscriberViewModelMapper.Map);
@@ -94,11 +94,13 @@ namespace LANBERO.Subscriber.TieredOrganisations.Providers.Services
 
         public async Task<ServiceResult<IPaginate<SubscriberViewModel>>> FetchSubscribers(int? page, string filter)
         {
-            // Fixed page size of 20; a null page means page 1.
+            // Fixed page size of 20; a null page means page 1. A non-empty filter matches a part of
+            // the organisation's name or the admin's names or email.
             var parameter = FetchPagedOperation<NTierOrganisationUser>.BuildParameter(
                 new CRUDRepositoryParameter<NTierOrganisationUser>
                 {
-                    Filter = x => x.Organisation.ManagementTeam.AdminUserId == x.Id && ((NTierOrganisation)x.Organisation).ParentCompanyId == null,
+                    Filter = x => x.Organisation.ManagementTeam.AdminUserId == x.Id && ((NTierOrganisation)x.Organisation).ParentCompanyId == null
+                        && (string.IsNullOrEmpty(filter) || x.Organisation.Name.Contains(filter) || x.FirstName.Contains(filter) || x.LastName.Contains(filter) || x.Email.Contains(filter)),
                     Include = subscriberExpression.Include,
                     JoinContext = JoinContext()
                 },
@@ -122,6 +124,10 @@ namespace LANBERO.Subscriber.TieredOrganisations.Providers.Services
             var response = await userService.GetAsync(
                 x => x.Id == id,
                 subscriberExpression.Include);
+            if (!response.Succeeded)
+            {
+                return response.CloneTo(false);
+            }
 
             var jsonPatchDocument = new JsonPatchDocument<NTierOrganisationUser>();
 
@@ -139,8 +145,6 @@ namespace LANBERO.Subscriber.TieredOrganisations.Providers.Services
                 jsonPatchDocument.Replace(x => ((NTierOrganisation)x.Organisation).SubscriberTypeId, ((NTierOrganisation)org.Organisation).SubscriberTypeId);
             }
 
-            // response.Data is passed without checking response.Succeeded, so a missing id reaches
-            // PatchAsync as whatever GetAsync returned.
             return await userService.PatchAsync(response.Data, jsonPatchDocument);
         }
 
