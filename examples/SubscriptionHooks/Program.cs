@@ -21,7 +21,7 @@ var email = args.ElementAtOrDefault(0) ?? throw new ArgumentException("Usage: Su
 var limit = int.Parse(args.ElementAtOrDefault(1) ?? "3");
 
 // Relative paths of the settings (database, outbox) resolve as they do for the API started in its folder.
-Directory.SetCurrentDirectory(Path.GetFullPath(args.ElementAtOrDefault(2) ?? "../../001_LANBEROSubscriberAPI"));
+Directory.SetCurrentDirectory(Path.GetFullPath(args.ElementAtOrDefault(2) ?? "../../LANBERO.Subscriber.API"));
 var configuration = new ConfigurationBuilder()
     .SetBasePath(Directory.GetCurrentDirectory())
     .AddJsonFile("appsettings.json")
