@@ -90,10 +90,6 @@ namespace LANBERO.Subscriber.Individual.API.Handlers.EmailContentHandlers
             {
                 context.Email = emailToDefault;
             }
-            if (!string.IsNullOrWhiteSpace(emailToDefault))
-            {
-                context.Email = emailToDefault;
-            }
 
             emailBody = EmailHTMLHelper.EmailHtmlParser.BuildEmailBodyPlaceHolder(emailBody, keyValue.ToKeyValue());
             var emailContext = new API.Contexts.EmailContext()
@@ -128,16 +124,16 @@ namespace LANBERO.Subscriber.Individual.API.Handlers.EmailContentHandlers
                 "    </tbody>\n" +
                 "</table>";
 
-            string parawerpHtml = "<p style=\"padding:0;margin:16px 0 0;line-height:22px;font-family:Gill Sans,Gill Sans MT,Arial,sans-serif;font-size:16px;color:#141414;font-weight:300!important\">\n" +
+            string paragraphHtml = "<p style=\"padding:0;margin:16px 0 0;line-height:22px;font-family:Gill Sans,Gill Sans MT,Arial,sans-serif;font-size:16px;color:#141414;font-weight:300!important\">\n" +
                 "    #CONTENT#\n" +
                 "</p>";
             var content = new StringBuilder();
-            foreach (var parawrpContent in paragraphs)
+            foreach (var paragraph in paragraphs)
             {
                 // A null paragraph becomes an empty <p> rather than being skipped.
-                content.AppendLine(EmailHTMLHelper.EmailHtmlParser.BuildEmailBodyPlaceHolder(parawerpHtml, new
+                content.AppendLine(EmailHTMLHelper.EmailHtmlParser.BuildEmailBodyPlaceHolder(paragraphHtml, new
                 {
-                    CONTENT = parawrpContent ?? ""
+                    CONTENT = paragraph ?? ""
                 }.ToKeyValue()));
             }
             return EmailHTMLHelper.EmailHtmlParser.BuildEmailBodyPlaceHolder(layoutSection, new
