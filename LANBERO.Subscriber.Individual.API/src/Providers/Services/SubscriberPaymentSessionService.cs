@@ -22,7 +22,7 @@ namespace LANBERO.Subscriber.Individual.API.Providers.Services
         protected override PaymentIdentityContext CompletePaymentContext(PaymentIdentityContext paymentIdentityContext)
         {
             // The subject is formatted as text, so the payment identity Id is its string form.
-            paymentIdentityContext.Id = (string)$"{IdentityUserSession.Context.Subject()}";
+            paymentIdentityContext.Id = $"{IdentityUserSession.Context.Subject()}";
             paymentIdentityContext.Email = IdentityUserSession.Context.Email();
             paymentIdentityContext.Name = IdentityUserSession.Context.FullName();
 
