@@ -59,10 +59,10 @@ public class OrganisationUserController : ControllerBase
 
     [HttpGet]
     [Produces("application/json")]
-    [ProducesResponseType((int)200)]
-    [ProducesResponseType((int)400)]
-    [ProducesResponseType((int)404)]
-    [ProducesResponseType((int)401)]
+    [ProducesResponseType(200)]
+    [ProducesResponseType(400)]
+    [ProducesResponseType(404)]
+    [ProducesResponseType(401)]
     public virtual async Task<IActionResult> Get([FromQuery] int? page, [FromQuery] string filter)
     {
         var orgId = IdentityUserSession.Context.OrganisationId();
@@ -84,10 +84,10 @@ public class OrganisationUserController : ControllerBase
     /// <returns></returns>
     [HttpGet("{id}")]
     [Produces("application/json")]
-    [ProducesResponseType((int)200)]
-    [ProducesResponseType((int)400)]
-    [ProducesResponseType((int)404)]
-    [ProducesResponseType((int)401)]
+    [ProducesResponseType(200)]
+    [ProducesResponseType(400)]
+    [ProducesResponseType(404)]
+    [ProducesResponseType(401)]
     public virtual async Task<IActionResult> Get([FromRoute] Guid id)
     {
         var orgId = IdentityUserSession.Context.OrganisationId();
@@ -106,11 +106,11 @@ public class OrganisationUserController : ControllerBase
     [UserLimitRequests("CREATE-USERS")]
     [Produces("application/json")]
     [Consumes("application/json")]
-    [ProducesResponseType((int)200)]
-    [ProducesResponseType((int)201)]
-    [ProducesResponseType((int)204)]
-    [ProducesResponseType((int)400)]
-    [ProducesResponseType((int)404)]
+    [ProducesResponseType(200)]
+    [ProducesResponseType(201)]
+    [ProducesResponseType(204)]
+    [ProducesResponseType(400)]
+    [ProducesResponseType(404)]
     public async Task<IActionResult> Post([FromBody] object requestBody)
     {
         var serviceResult = new ServiceResult<AccountRegistrationResult> {

@@ -77,9 +77,7 @@ public class OrganisationContractServiceProvider :
         // base cancel logic.
         if (contract is OrganisationContract _contract)
         {
-            ServiceResult<bool> result = await base.CancelContract(model, _contract);
-
-            return result;
+            return await base.CancelContract(model, _contract);
         }
 
         return new();
@@ -89,9 +87,7 @@ public class OrganisationContractServiceProvider :
     {
         if (contract is OrganisationContract _contract)
         {
-            ServiceResult<bool> result = await base.CancelContractChanges(model, _contract);
-
-            return result;
+            return await base.CancelContractChanges(model, _contract);
         }
 
         return new();
@@ -101,9 +97,7 @@ public class OrganisationContractServiceProvider :
     {
         if (contract is OrganisationContract _contract)
         {
-            ServiceResult<bool> result = await base.RestoreContract(model, _contract);
-            
-            return result;
+            return await base.RestoreContract(model, _contract);
         }
 
         return new();

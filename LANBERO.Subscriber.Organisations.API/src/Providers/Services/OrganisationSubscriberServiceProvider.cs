@@ -117,11 +117,11 @@ public class OrganisationSubscriberServiceProvider : ISubscriberServiceProvider
     {
         User user = subscriberViewModelMapper.Map(model);
 
-        ServiceResult<OrganisationUser> user1 = await userService.GetAsync(x => x.Id == id, 
+        ServiceResult<OrganisationUser> userEntity = await userService.GetAsync(x => x.Id == id, 
 			subscriberExpression.Include);
-        if (!user1.Succeeded)
+        if (!userEntity.Succeeded)
         {
-            return user1.CloneTo(false);
+            return userEntity.CloneTo(false);
         }
 
         var patch = new JsonPatchDocument<OrganisationUser>();
@@ -137,6 +137,6 @@ public class OrganisationSubscriberServiceProvider : ISubscriberServiceProvider
             patch.Replace(x => x.Organisation!.Name, _orgUser.Organisation!.Name);
         }
 
-        return await userService.PatchAsync(user1.Data!, patch);
+        return await userService.PatchAsync(userEntity.Data!, patch);
     }
 }
