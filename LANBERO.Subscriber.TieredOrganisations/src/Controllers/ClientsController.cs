@@ -246,7 +246,7 @@ namespace LANBERO.Subscriber.TieredOrganisations.Controllers
                 clientOrganisation.ManagementTeam.Organisation = clientOrganisation;
                 clientOrganisation.ManagementTeam.AdminUser.Organisation = clientOrganisation;
 
-                string controllerName = "";
+                string organisationName = "";
 
                 if (!User.IsInRole("OWNER"))
                 {
@@ -290,7 +290,7 @@ namespace LANBERO.Subscriber.TieredOrganisations.Controllers
                     }
 
                     
-                    controllerName = currentOrg.Data.Name + ": ";
+                    organisationName = currentOrg.Data.Name + ": ";
                 }
 
                 clientOrganisation.ManagementTeam.AdminUser.UserPassword = new UserPassword()
@@ -314,7 +314,7 @@ namespace LANBERO.Subscriber.TieredOrganisations.Controllers
                         result.Data.FullName = $"{user?.FirstName} {user?.LastName}";
                         result.Data.Id = user?.UserAccount?.Id ?? Guid.Empty;
 
-                        await SendEmail(result, controllerName);
+                        await SendEmail(result, organisationName);
                     }
                 }
             }
@@ -403,7 +403,7 @@ namespace LANBERO.Subscriber.TieredOrganisations.Controllers
                         Description = "Unknown account"
                     });
 
-                    return (Expression<Func<NTierOrganisation, bool>>)(x => false);
+                    return x => false;
                 }
 
                 if (currentOrganisation.Data is NTierOrganisation nTierOrganisation)

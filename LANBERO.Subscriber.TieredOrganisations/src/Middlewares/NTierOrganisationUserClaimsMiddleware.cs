@@ -7,6 +7,7 @@ using LANBERO.Subscriber.Extensions;
 using LANBERO.Subscriber.Individual;
 using LANBERO.Subscriber.Individual.Services;
 using LANBERO.Subscriber.Organisations.SQL.Entities;
+using LANBERO.Subscriber.TieredOrganisations.Enums;
 using LANBERO.Subscriber.TieredOrganisations.Services;
 using LANBERO.Subscriber.TieredOrganisations.SQL.Entities;
 
@@ -36,19 +37,19 @@ namespace LANBERO.Subscriber.TieredOrganisations.Middlewares
             if (userService is NTierOrganisationUserService service)
             {
                 // The includes load the navigations that the role checks below read.
-                var result = await service.GetAsync(x => x.Id == id, x => x.Include(y => y.UserAccount).Include(y => y.UserPassword).Include(y => (y as NTierOrganisationUser).Organisation.ManagementTeam).Include(y => ((NTierOrganisation)(y as NTierOrganisationUser).Organisation).ParentCompany));
+                var result = await service.GetAsync(x => x.Id == id, x => x.Include(y => y.UserAccount).Include(y => y.UserPassword).Include(y => y.Organisation.ManagementTeam).Include(y => ((NTierOrganisation)y.Organisation).ParentCompany));
                 if (result.Data is not null && result.Succeeded)
                 {
                     // Owner is granted apart from admin status. A missing or unparsable setting
                     // grants no owner role.
-                    if ((Guid.TryParse(UserSession.IdentityUserSession.Context.GetConfigValue("SiteSettings:OwnerId"), out var OwnerId) && id == OwnerId)) { claims.Add(new Claim(ClaimTypes.Role, "OWNER")); }
+                    if ((Guid.TryParse(UserSession.IdentityUserSession.Context.GetConfigValue("SiteSettings:OwnerId"), out var ownerId) && id == ownerId)) { claims.Add(new Claim(ClaimTypes.Role, "OWNER")); }
                     
                     // Any null along this chain compares unequal to true, so users without an
                     // organisation or management team get no further roles.
-                    if ((result.Data as NTierOrganisationUser)?.Organisation?.ManagementTeam?.AdminUserId.Equals(id) == true)
+                    if (result.Data.Organisation?.ManagementTeam?.AdminUserId.Equals(id) == true)
                     {
                         claims.Add(new Claim(ClaimTypes.Role, "USER"));
-                        var organisation = (result.Data as NTierOrganisationUser)?.Organisation as NTierOrganisation;
+                        var organisation = result.Data.Organisation as NTierOrganisation;
                         if(organisation is not null)
                         {
                             // A top-level holder needs both no loaded parent and no parent id, so
@@ -59,7 +60,7 @@ namespace LANBERO.Subscriber.TieredOrganisations.Middlewares
                             }
                             // Any subscriber type with bit 2 or bit 4 set gets client access. For
                             // example, 2, 4 and 6 qualify, while 1 and 8 do not.
-                            if(((int)organisation.SubscriberTypeId & 6) != 0)
+                            if(((int)organisation.SubscriberTypeId & (int)OrganisationTypeId.ControllerManager) != 0)
                             {
                                 claims.Add(new Claim(ClaimTypes.Role, "CLIENT"));
                             }

@@ -39,10 +39,10 @@ namespace LANBERO.Subscriber.TieredOrganisations.Providers
 			// holds it.
 			userAuthenticationExpression.SetAuthFilter(userCredentialDto.UserName);
 
-			var token = await userService.GetAsync(userAuthenticationExpression.Filter,
+			var resultSet = await userService.GetAsync(userAuthenticationExpression.Filter,
 				userAuthenticationExpression.Include);
 
-			return token.CloneTo<User>(token.Data);
+			return resultSet.CloneTo<User>(resultSet.Data);
 		}
 
 		/// <summary>

@@ -30,7 +30,7 @@ namespace LANBERO.Subscriber.TieredOrganisations.Providers.QueryExpressions
         protected Func<IQueryable<NTierOrganisationUser>, IIncludableQueryable<NTierOrganisationUser, object>> _include = x =>
         x.Include(y => y.UserAccount)
             .Include(y => y.UserPassword)
-            .Include(y => (y as NTierOrganisationUser).Organisation)
+            .Include(y => y.Organisation)
             .ThenInclude(y => ((NTierOrganisation)y).ParentCompany);
 
         /// <summary>

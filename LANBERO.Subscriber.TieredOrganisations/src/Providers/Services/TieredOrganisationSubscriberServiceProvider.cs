@@ -133,16 +133,16 @@ namespace LANBERO.Subscriber.TieredOrganisations.Providers.Services
 
             // When the mapped user is not an NTierOrganisationUser, the patch document stays empty
             // and PatchAsync receives no operations.
-            if (user is NTierOrganisationUser org)
+            if (user is NTierOrganisationUser tieredUser)
             {
                 jsonPatchDocument.Replace(x => x.FirstName, user.FirstName);
                 jsonPatchDocument.Replace(x => x.LastName, user.LastName);
                 jsonPatchDocument.Replace(x => x.UserAccount.AccountActivated, user.UserAccount.AccountActivated);
                 jsonPatchDocument.Replace(x => x.UserAccount.AccountLocked, user.UserAccount.AccountLocked);
                 jsonPatchDocument.Replace(x => x.UserPassword.PasswordLocked, user.UserPassword.PasswordLocked);
-                jsonPatchDocument.Replace(x => x.Organisation.Name, org.Organisation.Name);
-                jsonPatchDocument.Replace(x => ((NTierOrganisation)x.Organisation).ExternalUserId, ((NTierOrganisation)org.Organisation).ExternalUserId);
-                jsonPatchDocument.Replace(x => ((NTierOrganisation)x.Organisation).SubscriberTypeId, ((NTierOrganisation)org.Organisation).SubscriberTypeId);
+                jsonPatchDocument.Replace(x => x.Organisation.Name, tieredUser.Organisation.Name);
+                jsonPatchDocument.Replace(x => ((NTierOrganisation)x.Organisation).ExternalUserId, ((NTierOrganisation)tieredUser.Organisation).ExternalUserId);
+                jsonPatchDocument.Replace(x => ((NTierOrganisation)x.Organisation).SubscriberTypeId, ((NTierOrganisation)tieredUser.Organisation).SubscriberTypeId);
             }
 
             return await userService.PatchAsync(response.Data, jsonPatchDocument);
