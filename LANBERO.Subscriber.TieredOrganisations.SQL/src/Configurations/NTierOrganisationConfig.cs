@@ -27,20 +27,20 @@ namespace LANBERO.Subscriber.TieredOrganisations.SQL.Configurations
             builder
                 .HasOne(p => p.AssetController)
                 .WithMany()
-                .HasForeignKey(f => (Guid?)f.AssetControllerId)
+                .HasForeignKey(f => f.AssetControllerId)
                 .OnDelete(DeleteBehavior.NoAction);
 
             // No delete behaviour is set here, so the EF Core default for an optional relation
             // applies to sub-organisations.
             builder
                 .HasOne(p => p.ParentCompany)
-                .WithMany(nameof(LANBERO.Subscriber.TieredOrganisations.SQL.Entities.NTierOrganisation.SubOrganisations))
-                .HasForeignKey(f => (Guid?)f.ParentCompanyId);
+                .WithMany(nameof(NTierOrganisation.SubOrganisations))
+                .HasForeignKey(f => f.ParentCompanyId);
 
             builder
                 .HasOne(p => p.AssetManager)
                 .WithMany()
-                .HasForeignKey(f => (Guid?)f.AssetManagerId)
+                .HasForeignKey(f => f.AssetManagerId)
                 .OnDelete(DeleteBehavior.NoAction);
 
             builder
