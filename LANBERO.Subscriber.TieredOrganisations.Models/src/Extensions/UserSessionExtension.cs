@@ -11,14 +11,14 @@ namespace LANBERO.Subscriber.TieredOrganisations.Extensions
         public static bool IsDataController(this UserSessionContext session)
         {
             // If the claim is missing or unparsable, role stays None and the check returns false.
-            var isParsed = Enum.TryParse(HttpContextProvider.Current.User.Identity?.GetValue("subscriber_type"), out OrganisationTypeId role);
+            Enum.TryParse(HttpContextProvider.Current.User.Identity?.GetValue("subscriber_type"), out OrganisationTypeId role);
 
             return role.HasFlag(OrganisationTypeId.AssetController);
         }
 
         public static bool IsDataManager(this UserSessionContext session)
         {
-            var isParsed = Enum.TryParse(HttpContextProvider.Current.User.Identity?.GetValue("subscriber_type"), out OrganisationTypeId role);
+            Enum.TryParse(HttpContextProvider.Current.User.Identity?.GetValue("subscriber_type"), out OrganisationTypeId role);
 
             // A controller also counts as a manager, so controllers pass this check without the
             // AssetManager flag.
@@ -29,7 +29,7 @@ namespace LANBERO.Subscriber.TieredOrganisations.Extensions
         {
             // A missing or unparsable parent_org claim leaves parentId empty, which grants
             // subscription management.
-            var isParsed = Guid.TryParse(HttpContextProvider.Current.User.Identity?.GetValue("parent_org"), out Guid parentId);
+            Guid.TryParse(HttpContextProvider.Current.User.Identity?.GetValue("parent_org"), out Guid parentId);
 
             return parentId.Equals(Guid.Empty);
         }
@@ -37,7 +37,7 @@ namespace LANBERO.Subscriber.TieredOrganisations.Extensions
         public static OrganisationTypeId OrgType(this UserSessionContext session)
         {
             // Returns None when the subscriber_type claim is absent or invalid.
-            var isParsed = Enum.TryParse(HttpContextProvider.Current.User.Identity?.GetValue("subscriber_type"), out OrganisationTypeId organisationTypeId);
+            Enum.TryParse(HttpContextProvider.Current.User.Identity?.GetValue("subscriber_type"), out OrganisationTypeId organisationTypeId);
 
             return organisationTypeId;
         }
