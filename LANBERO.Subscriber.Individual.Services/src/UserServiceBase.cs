@@ -139,7 +139,7 @@ namespace LANBERO.Subscriber.Individual.Services
             });
         }
 
-        public async Task<ServiceResult<AccountUpdateResult<bool>>> UpdatePassword(Guid userId, string oldPassword, string newPassword,string confirmPasssword)
+        public async Task<ServiceResult<AccountUpdateResult<bool>>> UpdatePassword(Guid userId, string oldPassword, string newPassword,string confirmPassword)
         {
             AccountUpdateResult<bool> resultData = new AccountUpdateResult<bool>();
             resultData.Result = false;
@@ -155,7 +155,7 @@ namespace LANBERO.Subscriber.Individual.Services
                 return errorResult;
             }
 
-            if (newPassword != confirmPasssword)
+            if (newPassword != confirmPassword)
             {
                 ServiceResult<AccountUpdateResult<bool>> errorResult = new ServiceResult<AccountUpdateResult<bool>>() { Data = resultData };
                 errorResult.AddError(new ServiceResultError()
