@@ -36,11 +36,9 @@ namespace LANBERO.Subscriber.API
             // they declare themselves.
             if (controller.Attributes.OfType<ApiControllerAttribute>().Any())
             {
-                {
-                    // The one shared policy instance is wrapped in a new filter for each matching
-                    // controller, so every action on it must satisfy this policy before running.
-                    controller.Filters.Add(new AuthorizeFilter(this.policy));
-                }
+                // The one shared policy instance is wrapped in a new filter for each matching
+                // controller, so every action on it must satisfy this policy before running.
+                controller.Filters.Add(new AuthorizeFilter(this.policy));
             }
         }
 
