@@ -11,7 +11,7 @@ namespace LANBERO.Subscriber.TieredOrganisations.AuthorizationHandlers
         protected override Task HandleRequirementAsync(AuthorizationHandlerContext context,
                                                        CanManageClientsRequirement requirement)
         {
-            if (requirement.CanMangeClient)
+            if (requirement.CanManageClient)
             {
                 context.Succeed(requirement);
             }else if(context.Resource is HttpContext httpContext)

@@ -6,7 +6,7 @@ namespace LANBERO.Subscriber.TieredOrganisations.AuthorizationHandlers.Authoriza
 {
     public class CanManageClientsRequirement : IAuthorizationRequirement
     {
-        public bool CanMangeClient => 
+        public bool CanManageClient => 
             IdentityUserSession.Context.IsDataManager() || IdentityUserSession.Context.IsDataController();
     }
 }

@@ -111,11 +111,9 @@ WriteAttributeValue(" ", 562, colorSelector.GetColor(Model.OrganisationType), 56
             WriteLiteral(">\n                    <span>");
 #nullable restore
 #line 15 "/Views/TieredOrganisation/Clients/_SubscriberItemRow.cshtml"
-                     // Model must be a SubscriberViewModel here; otherwise the first cast gives
-                     // null and reading FirstName throws. The Name fallback is read only when
-                     // FirstName is null, and the empty string applies only when Name is null as
-                     // well.
-                     Write(string.Format("{0}", ((Model as SubscriberViewModel).FirstName ?? (Model as OrganisationSubscriberViewModel).Name ?? string.Empty).GetInitials(2)));
+                     // The Name fallback is read only when FirstName is null, and the empty string
+                     // applies only when Name is null as well.
+                     Write(string.Format("{0}", (Model.FirstName ?? Model.Name ?? string.Empty).GetInitials(2)));
 
 #line default
 #line hidden
@@ -128,9 +126,8 @@ WriteAttributeValue(" ", 562, colorSelector.GetColor(Model.OrganisationType), 56
 #line 17 "/Views/TieredOrganisation/Clients/_SubscriberItemRow.cshtml"
                                     // string.Format prints a null argument as nothing. A null
                                     // LastName with FirstName "Ann" gives "Ann " with a trailing
-                                    // space. This line needs the same SubscriberViewModel cast as
-                                    // above.
-                                    Write(string.Format("{0} {1}", (Model as SubscriberViewModel).FirstName, (Model as SubscriberViewModel).LastName));
+                                    // space.
+                                    Write(string.Format("{0} {1}", Model.FirstName, Model.LastName));
 
 #line default
 #line hidden
@@ -194,7 +191,7 @@ WriteAttributeValue(" ", 562, colorSelector.GetColor(Model.OrganisationType), 56
             WriteAttributeValue(" ", 1456, 
 #nullable restore
 #line 31 "/Views/TieredOrganisation/Clients/_SubscriberItemRow.cshtml"
-                                          GetIcon(( Model).AccountActivated)
+                                          GetIcon(Model.AccountActivated)
 
 #line default
 #line hidden
@@ -209,7 +206,7 @@ WriteAttributeValue(" ", 562, colorSelector.GetColor(Model.OrganisationType), 56
             WriteAttributeValue(" ", 1552, 
 #nullable restore
 #line 32 "/Views/TieredOrganisation/Clients/_SubscriberItemRow.cshtml"
-                                          GetIcon(!( Model).AccountLocked)
+                                          GetIcon(!Model.AccountLocked)
 
 #line default
 #line hidden
@@ -222,7 +219,7 @@ WriteAttributeValue(" ", 562, colorSelector.GetColor(Model.OrganisationType), 56
             WriteAttributeValue(" ", 1648, 
 #nullable restore
 #line 33 "/Views/TieredOrganisation/Clients/_SubscriberItemRow.cshtml"
-                                          GetIcon(!( Model).PasswordLocked)
+                                          GetIcon(!Model.PasswordLocked)
 
 #line default
 #line hidden
@@ -304,7 +301,7 @@ WriteAttributeValue("", 2877, Model.Id, 2877, 9, false);
                              // The Resend Email item is shown only for accounts that are not yet
                              // activated. Activated clients get the Edit item and a divider with
                              // nothing after it.
-                             if (!(Model as SubscriberViewModel).AccountActivated)
+                             if (!Model.AccountActivated)
                             {
 
 #line default
@@ -319,9 +316,8 @@ WriteAttributeValue("", 2877, Model.Id, 2877, 9, false);
 #nullable restore
 #line 54 "/Views/TieredOrganisation/Clients/_SubscriberItemRow.cshtml"
                                                                                                  // The id is written HTML-encoded into
-                                                                                                 // data-client-id. This cast also assumes Model is a
-                                                                                                 // SubscriberViewModel.
-                                                                                                 Write((Model as SubscriberViewModel).Id);
+                                                                                                 // data-client-id.
+                                                                                                 Write(Model.Id);
 
 #line default
 #line hidden
